@@ -62,7 +62,7 @@ public class GameButtonsBehavior : MonoBehaviour
         if (currentStatus == PictureStatusState.STARTED && FeatureManager.CurrentPuzzlesVersion == FeatureManager.AVAILABLE_VERSIONS.YOUR_JIGSAW_PUZZLES_ANDROID)
             UIManager.Instance.CreateDialogBox();
         else
-            UIManager.Instance.StartGame(isNewGame: false);
+            UIManager.Instance.StartGame(needStartNewGame: false);
     }
 
     public void RestartGame()

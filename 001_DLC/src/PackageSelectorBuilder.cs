@@ -268,7 +268,7 @@ public class PackageSelectorBuilder : MonoBehaviour
 
     private GameObject getSectionPrefabBySectionType(DLC.StoreSectionContentType type)
     {
-        return (type == DLC.StoreSectionContentType.PACKAGE_CONTENT) ? setSectionPrefab : bannerSectionPrefab;
+        return (type == DLC.StoreSectionContentType.SET) ? setSectionPrefab : bannerSectionPrefab;
     }
 
     private void DestroySpecialPackages () {
@@ -386,7 +386,7 @@ public class PackageSelectorBuilder : MonoBehaviour
     public void CreatePackages(SectionBehaviour uiSection, DLC.StoreSection section)
     {
         // Banner sections have no package tiles; their banners are built by BannerLayout.
-        if (section.ContentType != DLC.StoreSectionContentType.PACKAGE_CONTENT) {
+        if (section.ContentType != DLC.StoreSectionContentType.SET) {
             return;
         }
 

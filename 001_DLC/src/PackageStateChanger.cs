@@ -175,7 +175,7 @@ public static class PackageStateChanger
     {
         // Product sections are filtered per package; a section whose packages are all hidden is
         // hidden too. With zero packages, 0 >= 0 also hides it.
-        if (section.ContentType == StoreSectionContentType.PRODUCT && !section.ShowInFilter)
+        if (section.ContentType == StoreSectionContentType.SET && !section.ShowInFilter)
         {
             List<PackageBehavior> listPackages = (section.itemsList.GetComponentsInChildren<PackageBehavior>(true)).ToList<PackageBehavior>();
             int totalPackages = listPackages.Count;

@@ -11,7 +11,7 @@ namespace DLC
 		public string TradingItemID = string.Empty;
 		public bool SuppressAutoload = false;
 
-		[XmlElement("Items")]
+		[XmlArray("Items")]
 		[XmlArrayItem("Item")]
 		public string[] ItemsID;
 

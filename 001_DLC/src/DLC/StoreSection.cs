@@ -12,9 +12,9 @@ namespace DLC
 		[XmlAttribute]
 		public bool AlwaysShowInFilter = false;
 		public int OrderPriority = 0;
-		public StoreSectionContentType ContentType = StoreSectionContentType.PICTURESET;
+		public StoreSectionContentType ContentType = StoreSectionContentType.SET;
 
-		[XmlElement("Content")]
+		[XmlArray("Content")]
 		[XmlArrayItem("ContentItem")]
 		public string[] ContentIDs;
 
@@ -91,7 +91,7 @@ namespace DLC
 			{ 
 				List<PictureSet> pictureSets = new List<PictureSet>();
 
-				if (ContentType == StoreSectionContentType.PICTURESET)
+				if (ContentType == StoreSectionContentType.SET)
 				{
 					foreach (string pictureID in ContentIDs)
 					{

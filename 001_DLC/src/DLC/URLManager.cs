@@ -9,7 +9,7 @@ namespace DLC
 
 		public static string Server
 		{
-			get { return "http://puzzles.example/Puzzles"; }
+			get { return System.Environment.GetEnvironmentVariable("PUZZLES_SERVER_URL") ?? "http://puzzles.example/Puzzles"; }
 		}
 
 		public static string Prepackaged

@@ -1,13 +1,6 @@
 using UnityEngine;
 
 namespace DialogBox {
-    public enum DialogBoxType {
-        INFO,
-        YES_NO,
-        PURCHASE,
-        QUIT
-    }
-
     public class ButtonBehaviour : MonoBehaviour {
         [SerializeField]
         UILabel _text;

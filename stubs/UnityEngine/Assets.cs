@@ -1,0 +1,155 @@
+// Stand-in for Unity's asset types: Texture/Texture2D (decoded with StbImageSharp; blank 2x2 when missing),
+// Sprite, Material, Shader, AudioClip and AudioSource (plays by game time; no sound).
+using System;
+using StbImageSharp;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+
+    public class Texture : Object
+    {
+        internal int w = 2, h = 2;
+        public virtual int width { get => w; set => w = value; }
+        public virtual int height { get => h; set => h = value; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+        public int anisoLevel { get; set; } = 1;
+        public Vector2 texelSize => new Vector2(1f / w, 1f / h);
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        Color32[] pixels;
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+
+        public Texture2D(int width, int height) { Resize(width, height); }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
+        Texture2D() : this(2, 2) { }
+
+        public bool Resize(int width, int height) { w = width; h = height; pixels = new Color32[Math.Max(0, w * h)]; return true; }
+
+        // Decodes PNG/JPEG bytes; the texture keeps its old content when they can't be read.
+        public bool LoadImage(byte[] data) => LoadImage(data, false);
+        public bool LoadImage(byte[] data, bool markNonReadable)
+        {
+            if (data == null || data.Length == 0) return false;
+            try
+            {
+                var img = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha);
+                Resize(img.Width, img.Height);
+                // Image rows run top-down; a texture's run bottom-up.
+                for (int y = 0; y < h; y++)
+                    for (int x = 0; x < w; x++)
+                    {
+                        int i = ((h - 1 - y) * w + x) * 4;
+                        pixels[y * w + x] = new Color32(img.Data[i], img.Data[i + 1], img.Data[i + 2], img.Data[i + 3]);
+                    }
+                return true;
+            }
+            catch (Exception) { return false; }
+        }
+
+        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
+        public Color32[] GetPixels32() => (Color32[])pixels.Clone();
+        public Color[] GetPixels() => Array.ConvertAll(pixels, p => (Color)p);
+        public Color[] GetPixels(int x, int y, int bw, int bh)
+        {
+            var r = new Color[bw * bh];
+            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j);
+            return r;
+        }
+        public void SetPixels32(Color32[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
+        public void SetPixels(Color[] colors) => SetPixels32(Array.ConvertAll(colors, c => (Color32)c));
+        public void SetPixels(int x, int y, int bw, int bh, Color[] colors) { for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, colors[j * bw + i]); }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+
+        internal static Texture2D Placeholder() => new Texture2D(2, 2);
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Rect textureRect => rect;
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100f;
+        public Vector4 border { get; private set; }
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
+            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+    }
+
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Texture mainTexture;
+        public Color color = Color.white;
+        public int renderQueue = 3000;
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; renderQueue = source.renderQueue; name = source.name; }
+        public void SetTexture(string propertyName, Texture texture) { if (propertyName == "_MainTex") mainTexture = texture; }
+        public Texture GetTexture(string propertyName) => propertyName == "_MainTex" ? mainTexture : null;
+        public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
+        public void SetFloat(string propertyName, float value) { }
+    }
+
+    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+
+    public sealed class AudioClip : Object
+    {
+        public float length { get; internal set; }
+        public int frequency { get; internal set; } = 44100;
+        public int channels { get; internal set; } = 2;
+        public int samples => (int)(length * frequency);
+
+        // The length read from the data: a WAV header's byte rate, else a 128 kbit/s stream.
+        internal static AudioClip FromBytes(string name, byte[] data, AudioType type)
+        {
+            var clip = new AudioClip { name = name };
+            if (data == null) return clip;
+            int byteRate = data.Length > 44 && type == AudioType.WAV ? BitConverter.ToInt32(data, 28) : 16000;
+            clip.length = byteRate > 0 ? data.Length / (float)byteRate : 0;
+            return clip;
+        }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f, pitch = 1f;
+        bool playing, paused;
+        float startedAt, pausedAt;
+
+        public bool isPlaying => playing && !paused && clip != null && (loop || Time.time - startedAt < clip.length);
+        public float time
+        {
+            get => clip == null || !playing ? 0 : (paused ? pausedAt : Time.time - startedAt) % Math.Max(clip.length, 1e-6f);
+            set => startedAt = Time.time - value;
+        }
+
+        public void Play() { playing = clip != null; paused = false; startedAt = Time.time; }
+        public void Play(ulong delay) => Play();
+        public void Stop() { playing = false; paused = false; }
+        public void Pause() { if (playing && !paused) { paused = true; pausedAt = Time.time - startedAt; } }
+        public void UnPause() { if (paused) { paused = false; startedAt = Time.time - pausedAt; } }
+        public void PlayOneShot(AudioClip oneShot) { }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
+
+        void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
+    }
+}

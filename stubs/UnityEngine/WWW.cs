@@ -1,0 +1,120 @@
+// Stand-in for Unity's WWW and WWWForm: downloads http(s) URLs with HttpClient in the background and reads
+// file:// URLs and plain paths; a coroutine that yields it waits until isDone.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public sealed class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+        public byte[] data => Encoding.UTF8.GetBytes(new FormUrlEncodedContent(fields).ReadAsStringAsync().Result);
+    }
+
+    public sealed class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient client = new HttpClient();
+        readonly object gate = new object();
+        volatile bool done;
+        byte[] data;
+        long received, total = -1;
+        string errorText;
+        Texture2D tex;
+
+        public string url { get; private set; }
+
+        public WWW(string url) : this(url, (byte[])null) { }
+        public WWW(string url, WWWForm form) : this(url, form?.data) { }
+        public WWW(string url, byte[] postData)
+        {
+            this.url = url;
+            Task.Run(() => Fetch(postData));
+        }
+
+        async Task Fetch(byte[] postData)
+        {
+            try
+            {
+                if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                {
+                    var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                    if (postData != null) request.Content = new ByteArrayContent(postData);
+                    using (var response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
+                    {
+                        total = response.Content.Headers.ContentLength ?? -1;
+                        var buffer = new MemoryStream();
+                        using (var stream = await response.Content.ReadAsStreamAsync())
+                        {
+                            var chunk = new byte[81920];
+                            int n;
+                            while ((n = await stream.ReadAsync(chunk, 0, chunk.Length)) > 0)
+                            {
+                                buffer.Write(chunk, 0, n);
+                                received += n;
+                            }
+                        }
+                        lock (gate) data = buffer.ToArray();
+                        if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    }
+                }
+                else
+                {
+                    string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
+                    if (!File.Exists(path)) errorText = "Couldn't open file " + path;
+                    else
+                    {
+                        var bytes = File.ReadAllBytes(path);
+                        total = received = bytes.Length;
+                        lock (gate) data = bytes;
+                    }
+                }
+            }
+            catch (Exception e) { errorText = e.Message; }
+            done = true;
+        }
+
+        public override bool keepWaiting => !done;
+        public bool isDone => done;
+        public float progress => done ? 1f : total > 0 ? received / (float)total : 0f;
+        public float uploadProgress => done ? 1f : 0f;
+        public int bytesDownloaded => (int)received;
+        public int size => done && data != null ? data.Length : 0;
+        public string error => done ? errorText : null;
+        public byte[] bytes { get { lock (gate) return done && data != null ? data : new byte[0]; } }
+        public string text => Encoding.UTF8.GetString(bytes);
+        public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
+
+        public Texture2D texture
+        {
+            get
+            {
+                if (tex == null)
+                {
+                    tex = Texture2D.Placeholder();
+                    tex.LoadImage(bytes);
+                    tex.name = Path.GetFileName(url);
+                }
+                return tex;
+            }
+        }
+        public Texture2D textureNonReadable => texture;
+        public void LoadImageIntoTexture(Texture2D t) => t.LoadImage(bytes);
+
+        public AudioClip GetAudioClip() => GetAudioClip(false, false, AudioType.UNKNOWN);
+        public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false, AudioType.UNKNOWN);
+        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip(threeD, stream, AudioType.UNKNOWN);
+        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) =>
+            AudioClip.FromBytes(Path.GetFileNameWithoutExtension(url), bytes, audioType);
+
+        public void Dispose() { }
+
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s).Replace("%20", "+");
+        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s.Replace("+", " "));
+    }
+}
