@@ -92,9 +92,15 @@ namespace UnityEngine
             Coroutines.TickInvokes();
             CallAll("LateUpdate");
             Coroutines.Tick(Coroutine.Phase.EndOfFrame);
+            DestroyDue();
+            if (pendingLevel >= 0) { LoadPendingLevel(); DestroyDue(); }
+        }
+
+        // A destroy asked for while a scene loads (in Awake) takes effect before the scene's first Start.
+        static void DestroyDue()
+        {
             foreach (var d in destroys.ToArray())
                 if (d.at <= Time.time) { destroys.Remove(d); Lifecycle.DestroyNow(d.obj); }
-            if (pendingLevel >= 0) LoadPendingLevel();
         }
 
         static void LoadPendingLevel()

@@ -28,6 +28,9 @@ namespace UnityEngine
         Texture2D tex;
 
         public string url { get; private set; }
+        // As in Unity, a yielded WWW resumes its coroutine a frame later at the earliest, even when the
+        // fetch thread is already done (else StartCoroutine returns after the coroutine has run on).
+        readonly int frame = Time.frameCount;
 
         public WWW(string url) : this(url, (byte[])null) { }
         public WWW(string url, WWWForm form) : this(url, form?.data) { }
@@ -79,7 +82,7 @@ namespace UnityEngine
             done = true;
         }
 
-        public override bool keepWaiting => !done;
+        public override bool keepWaiting => !done || Time.frameCount == frame;
         public bool isDone => done;
         public float progress => done ? 1f : total > 0 ? received / (float)total : 0f;
         public float uploadProgress => done ? 1f : 0f;
