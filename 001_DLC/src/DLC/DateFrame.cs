@@ -53,7 +53,7 @@ public class DateFrame
 			}
 			else 
 			{
-				return StartDate.ToString("yyyy/MM/dd");
+				return StartDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 			}
 		
 		}
@@ -76,7 +76,7 @@ public class DateFrame
 			}
 			else 
 			{
-				return EndDate.ToString("yyyy/MM/dd");
+				return EndDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		
