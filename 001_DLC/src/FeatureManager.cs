@@ -57,7 +57,7 @@ public class FeatureManager : MonoBehaviour
         }
 
         UsedFeature.Clear();
-        AddFeature(AVAILABLE_SDK.ADMOB, adMobStorage, delegate { });
+        AddFeature(AVAILABLE_SDK.ADMOB, adMobStorage, delegate { AdsButtonBehavior.isAdsEnabled = true; });
         AddFeature(AVAILABLE_SDK.VUNGLE, vungleStorage, delegate { VungleHelper.SetupVungleId(vungleAndroidAppId, vungleIosAppId); });
         AddFeature(AVAILABLE_SDK.ONESIGNAL, oneSignalStorage, delegate { PushController.SetupOneSignalId(oneSignalAppId, googleProjectNumber); });
     }
