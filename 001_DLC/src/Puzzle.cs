@@ -274,6 +274,18 @@ public class Puzzle : MonoBehaviour, IHaveTexture
         SaveGameManager.UpdateAndSave();
     }
 
+    /// <summary>
+    /// Broadcast to the page when the congratulations end: the tray's toolbar gives way to the
+    /// alternative one (home and music).
+    /// </summary>
+    private void CongratulationFinished()
+    {
+        if (_toolbarHolder != null)
+        {
+            _toolbarHolder.ShowAlternativeToolbarHolder();
+        }
+    }
+
     public void ShowQuitDialog()
     {
         SaveGameManager.UpdateAndSave();

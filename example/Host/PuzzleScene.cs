@@ -14,15 +14,17 @@ public static class PuzzleScene
         var prefabs = Holder("Puzzle Prefabs");
         var services = Scenes.Services();
         var root = Go(null, "UI Root", typeof(UIRoot), typeof(PuzzleScreenHelper));
-        Go(root, "Camera", typeof(Camera), typeof(UICamera)).tag = "MainCamera";
+        var camera = Go(root, "Camera", typeof(Camera), typeof(UICamera));
+        camera.tag = "MainCamera";
+        camera.C<Camera>().orthographicSize = 1; // the UI camera: the root's 2/height scale fills it, one unit per half screen
 
         var page = Go(root, "Assemble Page", typeof(UIWidget), typeof(AssemblePageUIManager));
         var assemble = page.C<AssemblePageUIManager>();
         var board = Go(page, "Board", typeof(UIWidget));
-        Size(board.C<UIWidget>(), 1000, 540);
-        board.transform.localPosition = new Vector3(0, 80, 0);
+        Size(board.C<UIWidget>(), 1000, 420); // inside the 600-high screen PuzzleScreenHelper sets, above the toolbar
+        board.transform.localPosition = new Vector3(0, 60, 0);
         var hint = Go(board, "HintImage", typeof(UITexture), typeof(BackgroundHint));
-        Size(hint.C<UITexture>(), 1000, 540);
+        Size(hint.C<UITexture>(), 1000, 420);
         var field = Go(board, "Field", typeof(UIWidget), typeof(TweenAlpha), typeof(ResizeableFieldBehaviour));
         var filter = Go(page, "Filter", typeof(UIWidget));
         filter.C<UIWidget>().alpha = 0; // pieces the border filter holds back wait here, unseen
@@ -34,18 +36,19 @@ public static class PuzzleScene
         toolbarHolder.tweenPosition = toolbar.C<TweenPosition>();
         toolbar.C<TweenPosition>().enabled = false;
         toolbar.C<TweenPosition>().onFinished.Add(new EventDelegate(toolbarHolder.Unlock));
-        toolbar.transform.localPosition = new Vector3(0, -290, 0);
+        toolbar.transform.localPosition = new Vector3(0, -235, 0);
         var mask = Go(toolbar, "Scroll Mask", typeof(UIWidget));
         Size(mask.C<UIWidget>(), 1000, 120);
         var scroller = Go(mask, "Scroller", typeof(UIWidget), typeof(UIScrollView));
         var tray = Go(scroller, "Pieces", typeof(UIWidget), typeof(UIGrid));
+        tray.C<UIGrid>().cellWidth = 64; // a tray cell a little wider than a tray piece (48)
 
         var buttons = Go(toolbar, "Buttons", typeof(UIWidget));
         var home = Go(buttons, "Home", typeof(UI2DSprite), typeof(HomeBehavior));
         Click(home, home.C<HomeBehavior>(), "GoHome");
         var hintButton = Go(buttons, "Hint", typeof(UI2DSprite), typeof(ButtonHintBehaviour));
         hintButton.C<ButtonHintBehaviour>().hintImage = hint.C<BackgroundHint>();
-        Toggle(hintButton, hintButton.C<ButtonHintBehaviour>(), "StateChanged").enabled = false; // PuzzleLoaded enables it
+        Toggle(hintButton, hintButton.C<ButtonHintBehaviour>(), "StateChanged"); // its Start's change comes before PuzzleLoaded, ignored
         var filterButton = Go(buttons, "Border Filter", typeof(UI2DSprite), typeof(UIButton), typeof(ButtonFilterBehaviour));
         Toggle(filterButton, filterButton.C<ButtonFilterBehaviour>(), "StateChanged");
         Set(filterButton.C<ButtonFilterBehaviour>(), "uiManager", page);
