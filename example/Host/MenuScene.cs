@@ -125,13 +125,19 @@ public static class MenuScene
         Clip(myImages, "ShowGalleryPanel", Time);
         Clip(myImages, "HideGalleryPanel", Time);
 
-        // Top bar: settings and music; the interceptor panels open in here ("UI controlls").
+        // Top bar: settings, music and the package filters; the interceptor panels open in here ("UI controlls").
         var controls = Go(ui, "UI controlls", typeof(UIWidget));
         var settingsButton = Go(controls, "Settings Button", typeof(UI2DSprite), typeof(SettingsWindowControlBehaviour));
         Click(settingsButton, settingsButton.C<SettingsWindowControlBehaviour>(), "SettingsWindowToggleState");
         var musicButton = Go(controls, "Music Button", typeof(UI2DSprite), typeof(MenuMusicPlayerNGUI));
         var menuMusic = musicButton.C<MenuMusicPlayerNGUI>();
         Click(musicButton, menuMusic, "EnableMusicPlayer");
+        // The package filters hand their toggle to PackageStateChanger; a refused one (empty message) turns back off.
+        foreach (var (name, state) in new[] { ("Downloaded Filter", PackageStateChanger.FILTERS_STATE.DOWNLODABLE), ("Favorite Filter", PackageStateChanger.FILTERS_STATE.FAVORITE) })
+        {
+            var filter = Toggle(Go(controls, name, typeof(UI2DSprite)));
+            filter.onChange.Add(new EventDelegate(() => PackageStateChanger.ChangePackagesState(state, filter.value, message => filter.value = message != "" && filter.value)));
+        }
 
         var settings = Go(ui, "Settings", typeof(UIWidget), typeof(SettingsHolderBehaviour));
         var close = Go(settings, "Close", typeof(UI2DSprite), typeof(SettingsWindowControlBehaviour));
