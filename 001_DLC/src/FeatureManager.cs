@@ -10,7 +10,7 @@ public class FeatureManager : MonoBehaviour
 {
     public enum AVAILABLE_VERSIONS
     {
-        GOOD_OLD_PUZZLES_ANDROID,
+        DEFAULT_ANDROID,
         YOUR_JIGSAW_PUZZLES_ANDROID
     }
 
@@ -22,10 +22,10 @@ public class FeatureManager : MonoBehaviour
     }
 
     public static FeatureManager sharedInstance;
-    public static AVAILABLE_VERSIONS CurrentPuzzlesVersion = AVAILABLE_VERSIONS.GOOD_OLD_PUZZLES_ANDROID;
+    public static AVAILABLE_VERSIONS CurrentPuzzlesVersion = AVAILABLE_VERSIONS.DEFAULT_ANDROID;
     public static Dictionary<AVAILABLE_SDK, IFeature> UsedFeature = new Dictionary<AVAILABLE_SDK, IFeature>();
 
-    public AVAILABLE_VERSIONS version = AVAILABLE_VERSIONS.GOOD_OLD_PUZZLES_ANDROID;
+    public AVAILABLE_VERSIONS version = AVAILABLE_VERSIONS.DEFAULT_ANDROID;
     public bool showHeart;
     public bool showQuitDialog = true;
 

@@ -27,10 +27,12 @@ public class UIGrid : MonoBehaviour
 		if (repositionNow) Reposition();
 	}
 
-	public List<Transform> GetChildList()
+	public List<Transform> GetChildList() { return ChildList(transform, hideInactive, sorting); }
+
+	/// The children a grid or a table lays out (the active ones unless hideInactive is off), in sorting order.
+	static public List<Transform> ChildList(Transform t, bool hideInactive, Sorting sorting)
 	{
 		List<Transform> list = new List<Transform>();
-		Transform t = transform;
 		for (int i = 0; i < t.childCount; ++i)
 		{
 			Transform c = t.GetChild(i);
@@ -92,18 +94,7 @@ public class UITable : MonoBehaviour
 		if (repositionNow) Reposition();
 	}
 
-	public List<Transform> GetChildList()
-	{
-		List<Transform> list = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; ++i)
-		{
-			Transform c = t.GetChild(i);
-			if (!hideInactive || c.gameObject.activeSelf) list.Add(c);
-		}
-		if (sorting == UIGrid.Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		return list;
-	}
+	public List<Transform> GetChildList() { return UIGrid.ChildList(transform, hideInactive, sorting); }
 
 	/// The rectangle that the widgets of the child and its descendants cover, in the child's space.
 	static public void CalculateBounds(Transform child, out Vector3 min, out Vector3 max)
