@@ -32,8 +32,6 @@ public class InvGameItem
 	public InvGameItem(int id) { mBaseItemID = id; }
 	public InvGameItem(int id, InvBaseItem bi) { mBaseItemID = id; mBaseItem = bi; }
 
-	public int baseItemID { get { return mBaseItemID; } }
-
 	public InvBaseItem baseItem
 	{
 		get { if (mBaseItem == null) mBaseItem = InvDatabase.FindByID(mBaseItemID); return mBaseItem; }
@@ -167,9 +165,6 @@ public abstract class UIItemSlot : MonoBehaviour
 
 	abstract protected InvGameItem observedItem { get; }
 	abstract protected InvGameItem Replace(InvGameItem item);
-
-	/// The item picked up and not yet put down, if any.
-	static public InvGameItem draggedItem { get { return mDraggedItem; } }
 
 	protected virtual void OnClick()
 	{

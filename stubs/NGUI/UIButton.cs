@@ -104,12 +104,6 @@ public class UIButton : UIButtonColor
 		}
 	}
 
-	public string normalSprite
-	{
-		get { if (!mInitDone) OnInit(); return mNormalSprite; }
-		set { if (!mInitDone) OnInit(); mNormalSprite = value; if (mState == State.Normal) SetSprite(value); }
-	}
-
 	public Sprite normalSprite2D
 	{
 		get { if (!mInitDone) OnInit(); return mNormalSprite2D; }

@@ -92,13 +92,6 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public void ResetToBeginning()
-	{
-		mStarted = false;
-		mFactor = mDirection < 0f ? 1f : 0f;
-		Sample(mFactor, false);
-	}
-
 	abstract protected void OnUpdate(float factor, bool isFinished);
 
 	public virtual void SetStartToCurrentValue() { }

@@ -42,7 +42,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public float length => clip.length;
-        public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
         public WrapMode wrapMode { get; set; }
     }
 
@@ -68,7 +67,6 @@ namespace UnityEngine
         }
 
         public AnimationState this[string name] => States.TryGetValue(name, out var s) ? s : null;
-        public int GetClipCount() => States.Count;
         public AnimationClip GetClip(string name) => this[name]?.clip;
         public IEnumerator GetEnumerator() => States.Values.ToList().GetEnumerator();
 
@@ -78,7 +76,6 @@ namespace UnityEngine
             States[newName] = new AnimationState { clip = c, name = newName, wrapMode = c.wrapMode };
             if (clip == null) clip = c;
         }
-        public void RemoveClip(string name) { clips.RemoveAll(x => x.name == name); States.Remove(name); }
 
         public bool isPlaying => States.Values.Any(s => s.enabled);
         public bool IsPlaying(string name) => this[name]?.enabled == true;
@@ -98,11 +95,9 @@ namespace UnityEngine
         }
         public void Stop() { foreach (var s in States.Values) Reset(s); }
         public void Stop(string name) { var s = this[name]; if (s != null) Reset(s); }
-        public void Rewind(string name) { var s = this[name]; if (s != null) { s.time = 0; s.nextEvent = 0; } }
         public void Sample() { }
         public void CrossFade(string name) => Play(name);
         public void CrossFade(string name, float fadeLength) => Play(name);
-        public void Blend(string name) { var s = this[name]; if (s != null) s.enabled = true; }
 
         static void Reset(AnimationState s) { s.enabled = false; s.time = 0; s.nextEvent = 0; }
 
@@ -164,7 +159,6 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
         public int length => keys.Length;
         public Keyframe this[int index] => keys[index];
-        public void AddKey(float time, float value) { var k = new List<Keyframe>(keys) { new Keyframe(time, value) }; k.Sort((a, b) => a.time.CompareTo(b.time)); keys = k.ToArray(); }
 
         // Hermite interpolation between the keys around the time; clamped outside them.
         public float Evaluate(float t)

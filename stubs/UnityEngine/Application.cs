@@ -7,34 +7,21 @@ using System.Text.Json;
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum SystemLanguage { English = 10, Unknown = 42 }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
         public float progress => 1f;
-        public bool allowSceneActivation = true;
     }
 
     public static class Application
     {
         public static string persistentDataPath => EngineHost.PersistentDataPath;
         public static string streamingAssetsPath => EngineHost.StreamingAssetsPath;
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string temporaryCachePath => Path.GetTempPath();
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0";
-        public static string bundleIdentifier { get; set; } = "";
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";
-        public static bool isLoadingLevel => EngineHost.pendingLevel >= 0;
 
         public static void LoadLevel(int index)
         {
@@ -54,7 +41,6 @@ namespace UnityEngine
         public static Object Load(string path, Type type) { var o = Load(path); return o != null && type.IsInstanceOfType(o) ? o : null; }
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object asset) { }
     }
 
     public static class PlayerPrefs
@@ -77,31 +63,21 @@ namespace UnityEngine
         static void Set<T>(Dictionary<string, T> d, string key, T value) { DeleteKey(key); d[key] = value; Save(); }
         public static void SetInt(string key, int value) => Set(Data.ints, key, value);
         public static void SetFloat(string key, float value) => Set(Data.floats, key, value);
-        public static void SetString(string key, string value) => Set(Data.strings, key, value);
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
         public static void DeleteKey(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
-        public static void DeleteAll() { store = new Store(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         static void Write(string level, object message) { lock (Console.Out) Console.Out.WriteLine(level + message); }
         public static void Log(object message) => Write("[Log] ", message);
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Write("[Warning] ", message);
         public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Write("[Error] ", message);
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Write("[Exception] ", exception);
         public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void Assert(bool condition) { if (!condition) Write("[Assert] ", "Assertion failed"); }

@@ -6,7 +6,6 @@ using StbImageSharp;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     public class Texture : Object
@@ -14,10 +13,7 @@ namespace UnityEngine
         internal int w = 2, h = 2;
         public virtual int width { get => w; set => w = value; }
         public virtual int height { get => h; set => h = value; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public Vector2 texelSize => new Vector2(1f / w, 1f / h);
     }
 
     public sealed class Texture2D : Texture
@@ -54,7 +50,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
-        public Color32[] GetPixels32() => (Color32[])pixels.Clone();
         public Color[] GetPixels() => Array.ConvertAll(pixels, p => (Color)p);
         public Color[] GetPixels(int x, int y, int bw, int bh)
         {
@@ -68,7 +63,6 @@ namespace UnityEngine
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public void ReadPixels(Rect source, int destX, int destY) { }
 
         internal static Texture2D Placeholder() => new Texture2D(2, 2);
     }
@@ -77,7 +71,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
@@ -103,7 +96,6 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; renderQueue = source.renderQueue; name = source.name; }
         public void SetTexture(string propertyName, Texture texture) { if (propertyName == "_MainTex") mainTexture = texture; }
         public Texture GetTexture(string propertyName) => propertyName == "_MainTex" ? mainTexture : null;
-        public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
         public void SetFloat(string propertyName, float value) { }
     }
 
@@ -112,9 +104,7 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int frequency { get; internal set; } = 44100;
         public int channels { get; internal set; } = 2;
-        public int samples => (int)(length * frequency);
 
         // The length read from the data: a WAV header's byte rate, else a 128 kbit/s stream.
         internal static AudioClip FromBytes(string name, byte[] data, AudioType type)
@@ -131,22 +121,19 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute, playOnAwake = true;
-        public float volume = 1f, pitch = 1f;
-        bool playing, paused;
-        float startedAt, pausedAt;
+        bool playing;
+        float startedAt;
 
-        public bool isPlaying => playing && !paused && clip != null && (loop || Time.time - startedAt < clip.length);
+        public bool isPlaying => playing && clip != null && (loop || Time.time - startedAt < clip.length);
         public float time
         {
-            get => clip == null || !playing ? 0 : (paused ? pausedAt : Time.time - startedAt) % Math.Max(clip.length, 1e-6f);
+            get => clip == null || !playing ? 0 : (Time.time - startedAt) % Math.Max(clip.length, 1e-6f);
             set => startedAt = Time.time - value;
         }
 
-        public void Play() { playing = clip != null; paused = false; startedAt = Time.time; }
+        public void Play() { playing = clip != null; startedAt = Time.time; }
         public void Play(ulong delay) => Play();
-        public void Stop() { playing = false; paused = false; }
-        public void Pause() { if (playing && !paused) { paused = true; pausedAt = Time.time - startedAt; } }
-        public void UnPause() { if (paused) { paused = false; startedAt = Time.time - pausedAt; } }
+        public void Stop() { playing = false; }
         public void PlayOneShot(AudioClip oneShot) { }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
 

@@ -56,7 +56,6 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => Input.pendingKeys.Add(key);
         public static void SetMouse(Vector3 position, bool pressed) { Input.mousePosition = position; Input.pendingMouse = pressed; }
-        public static void SetTouches(params Touch[] touches) => Input.touches = touches ?? new Touch[0];
 
         public static void ApplicationFocus(bool focused)
         {
@@ -149,18 +148,13 @@ namespace UnityEngine
 
     public static class Time
     {
-        static readonly Stopwatch clock = Stopwatch.StartNew();
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        public static float smoothDeltaTime => deltaTime;
 
         internal static void Advance(float dt)
         {

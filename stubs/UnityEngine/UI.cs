@@ -45,9 +45,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
         public int pixelDragThreshold = 5;
-        public bool sendNavigationEvents = true;
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
         void OnEnable() { if (current == null) current = this; }
         void OnDisable() { if (current == this) current = null; }
     }
@@ -60,9 +57,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color.a = alpha;
     }
 
     public class MaskableGraphic : Graphic { }
@@ -70,11 +64,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-        public Sprite sprite, overrideSprite;
+        public Sprite sprite;
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
-        public void SetNativeSize() { if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
 
     public class Text : MaskableGraphic
@@ -86,7 +78,6 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        public Sprite highlightedSprite { get; set; }
         public Sprite pressedSprite { get; set; }
         public Sprite disabledSprite { get; set; }
     }
@@ -96,10 +87,8 @@ namespace UnityEngine.UI
         public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
         public bool interactable = true;
         public Transition transition = Transition.ColorTint;
-        public SpriteState spriteState;
         public Graphic targetGraphic;
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        public bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable

@@ -85,13 +85,11 @@ namespace UnityEngine
         public override bool keepWaiting => !done || Time.frameCount == frame;
         public bool isDone => done;
         public float progress => done ? 1f : total > 0 ? received / (float)total : 0f;
-        public float uploadProgress => done ? 1f : 0f;
         public int bytesDownloaded => (int)received;
         public int size => done && data != null ? data.Length : 0;
         public string error => done ? errorText : null;
         public byte[] bytes { get { lock (gate) return done && data != null ? data : new byte[0]; } }
         public string text => Encoding.UTF8.GetString(bytes);
-        public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
 
         public Texture2D texture
         {
@@ -107,7 +105,6 @@ namespace UnityEngine
             }
         }
         public Texture2D textureNonReadable => texture;
-        public void LoadImageIntoTexture(Texture2D t) => t.LoadImage(bytes);
 
         public AudioClip GetAudioClip() => GetAudioClip(false, false, AudioType.UNKNOWN);
         public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false, AudioType.UNKNOWN);
@@ -117,7 +114,5 @@ namespace UnityEngine
 
         public void Dispose() { }
 
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s).Replace("%20", "+");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s.Replace("+", " "));
     }
 }
