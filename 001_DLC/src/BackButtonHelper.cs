@@ -76,9 +76,7 @@ public class BackButtonHelper : MonoBehaviour
                 if (UIManager.Available)
                 {
                     // The same as the page's Back button.
-                    FlurryLogger.LogPackageEventInFlurry(null, FlurryLogger.PackageEvent.BACK);
-                    UIManager.Instance.DestroyDialogBox();
-                    UIManager.Instance.HidePage();
+                    UIManager.Instance.GetComponentInChildren<BackButtonBehavior>(true).Click();
                 }
                 else
                 {

@@ -11,7 +11,6 @@ public class PuzzleDifficultySlider : MonoBehaviour
 
     [SerializeField]
     private UISlider slider;
-    private int _mode;
 
     private void Awake()
     {
@@ -38,7 +37,6 @@ public class PuzzleDifficultySlider : MonoBehaviour
     /// </summary>
     public void SetMode(int mode)
     {
-        _mode = mode;
         if (slider != null && GameState.TotalModes > 1)
         {
             slider.value = (float)mode / (GameState.TotalModes - 1);

@@ -15,7 +15,6 @@ public class PuzzlePieceSprite
     private TweenAlpha _flash;
     private Func<int> _size;
     private Func<RotationDirection> _rotation;
-    private bool _shadowEnabled = true;
 
     public PuzzlePieceSprite(int id, Transform parent, Puzzle puzzle)
     {
@@ -64,12 +63,7 @@ public class PuzzlePieceSprite
 
     public bool ShadowEnabled
     {
-        get { return _shadowEnabled; }
-        set
-        {
-            _shadowEnabled = value;
-            _shadow.enabled = value;
-        }
+        set { _shadow.enabled = value; }
     }
 
     /// <summary>
@@ -84,7 +78,6 @@ public class PuzzlePieceSprite
         _shadow.width = size;
         _shadow.height = size;
         _shadow.transform.localPosition = Quaternion.Euler(0f, 0f, (int)_rotation()) * new Vector3(size * shadowOffset, -size * shadowOffset, 0f);
-        _shadow.enabled = _shadowEnabled;
     }
 
     public void DoFlash()

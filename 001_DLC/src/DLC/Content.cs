@@ -117,82 +117,61 @@ namespace DLC
 		#region Filling from the content list
 		public void AddPictureSetToInstance(PictureSet pictureSet)
 		{
-			if (PictureSets.ContainsKey(pictureSet.Alias))
-				PictureSets[pictureSet.Alias].Update(pictureSet);
-			else
-				PictureSets.Add(pictureSet.Alias, pictureSet);
+			AddOrUpdate(PictureSets, pictureSet.Alias, pictureSet, existing => existing.Update(pictureSet));
 		}
 
 		public void AddSectionToInstance(StoreSection section)
 		{
-			if (StoreSections.ContainsKey(section.SectionID))
-				StoreSections[section.SectionID].Update(section);
-			else
-				StoreSections.Add(section.SectionID, section);
+			AddOrUpdate(StoreSections, section.SectionID, section, existing => existing.Update(section));
 		}
 
 		public void AddBannerToInstance(StoreBanner banner)
 		{
-			if (StoreBanners.ContainsKey(banner.BannerID))
-				StoreBanners[banner.BannerID].Update(banner);
-			else
-				StoreBanners.Add(banner.BannerID, banner);
+			AddOrUpdate(StoreBanners, banner.BannerID, banner, existing => existing.Update(banner));
 		}
 
 		public void AddTradingItemToInstance(TradingItem item)
 		{
-			if (TradingItems.ContainsKey(item.ItemID))
-				TradingItems[item.ItemID].Update(item);
-			else
-				TradingItems.Add(item.ItemID, item);
+			AddOrUpdate(TradingItems, item.ItemID, item, existing => existing.Update(item));
 		}
 
 		public void AddBundleToInstance(StoreBundle bundle)
 		{
-			if (StoreBundles.ContainsKey(bundle.BundleID))
-				StoreBundles[bundle.BundleID].Update(bundle);
-			else
-				StoreBundles.Add(bundle.BundleID, bundle);
+			AddOrUpdate(StoreBundles, bundle.BundleID, bundle, existing => existing.Update(bundle));
 		}
 
 		public void AddStoreOfferToInstance(StoreOffer offer)
 		{
-			if (StoreOffers.ContainsKey(offer.Alias))
-				StoreOffers[offer.Alias].Update(offer);
-			else
-				StoreOffers.Add(offer.Alias, offer);
+			AddOrUpdate(StoreOffers, offer.Alias, offer, existing => existing.Update(offer));
 		}
 
 		public void AddRibbonToInstance(StoreCoverRibbon ribbon)
 		{
-			if (StoreCoverRibbons.ContainsKey(ribbon.RibbonID))
-				StoreCoverRibbons[ribbon.RibbonID].Update(ribbon);
-			else
-				StoreCoverRibbons.Add(ribbon.RibbonID, ribbon);
+			AddOrUpdate(StoreCoverRibbons, ribbon.RibbonID, ribbon, existing => existing.Update(ribbon));
 		}
 
 		public void AddTrackToInstance(Soundtrack track)
 		{
-			if (SoundTracks.ContainsKey(track.TrackId))
-				SoundTracks[track.TrackId].Update(track);
-			else
-				SoundTracks.Add(track.TrackId, track);
+			AddOrUpdate(SoundTracks, track.TrackId, track, existing => existing.Update(track));
 		}
 
 		public void AddStringSetToInstance(StringSets stringSet)
 		{
-			if (StringSetsStorage.ContainsKey(stringSet.SetId))
-				StringSetsStorage[stringSet.SetId].Update(stringSet);
-			else
-				StringSetsStorage.Add(stringSet.SetId, stringSet);
+			AddOrUpdate(StringSetsStorage, stringSet.SetId, stringSet, existing => existing.Update(stringSet));
 		}
 
 		public void AddNetworkToInstance(NetworkInfo network)
 		{
-			if (Networks.ContainsKey(network.NetworkName))
-				Networks[network.NetworkName].Update(network);
+			AddOrUpdate(Networks, network.NetworkName, network, existing => existing.Update(network));
+		}
+
+		private static void AddOrUpdate<T>(Dictionary<string, T> d, string key, T item, System.Action<T> update)
+		{
+			T existing;
+			if (d.TryGetValue(key, out existing))
+				update(existing);
 			else
-				Networks.Add(network.NetworkName, network);
+				d.Add(key, item);
 		}
 
 		/// <summary>

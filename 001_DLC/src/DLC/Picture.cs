@@ -48,7 +48,7 @@ namespace DLC
 		[XmlIgnore]
 		public string TexturePath
 		{
-			get { return FileUtils.CombinePath(URLManager.PicturesRoot, PictureSetAlias, Filename); }
+			get { return URLManager.GetPrepackagedPicturePath(this, false, true); }
 		}
 
 		/// <summary>
@@ -63,7 +63,7 @@ namespace DLC
 		[XmlIgnore]
 		public string CoverPath
 		{
-			get { return FileUtils.CombinePath(URLManager.PicturesRoot, PictureSetAlias, COVERS_FOLDER_NAME, Filename); }
+			get { return URLManager.GetPrepackagedPicturePath(this, true, true); }
 		}
 
 		[XmlIgnore]

@@ -9,6 +9,9 @@ using System.Xml.Serialization;
 /// </summary>
 public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IXmlSerializable
 {
+	private static readonly XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
+	private static readonly XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
+
 	public XmlSchema GetSchema()
 	{
 		return null;
@@ -16,9 +19,6 @@ public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IX
 
 	public void ReadXml(XmlReader reader)
 	{
-		XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
-		XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
-
 		bool isEmpty = reader.IsEmptyElement;
 		reader.Read();
 		if (isEmpty)
@@ -46,8 +46,6 @@ public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IX
 
 	public void WriteXml(XmlWriter writer)
 	{
-		XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
-		XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
 		XmlSerializerNamespaces noNamespaces = new XmlSerializerNamespaces();
 		noNamespaces.Add(string.Empty, string.Empty);
 
