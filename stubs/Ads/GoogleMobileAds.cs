@@ -34,13 +34,13 @@ namespace GoogleMobileAds.Api
 
 namespace GoogleMobileAds.iOS
 {
-	// The native bridge: each call is recorded in Calls; request handles count up from 1.
+	// The native bridge: each call is recorded in Calls and logged; request handles count up from 1.
 	public static class Externs
 	{
 		public static readonly List<string> Calls = new List<string>();
 		private static int lastRequest;
 
-		private static void Record(string call) { Calls.Add(call); }
+		private static void Record(string call) { Calls.Add(call); UnityEngine.Debug.Log("Externs " + call); }
 
 		public static IntPtr GADUCreateRequest()
 		{

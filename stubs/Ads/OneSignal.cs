@@ -1,4 +1,4 @@
-// Stand-in for the OneSignal push-notification plugin: records the Init call; no notifications arrive.
+// Stand-in for the OneSignal push-notification plugin: records and logs the Init call; no notifications arrive.
 using System.Collections.Generic;
 
 public static class OneSignal
@@ -16,5 +16,6 @@ public static class OneSignal
 		GoogleProjectNumber = googleProjectNumber;
 		Handler = inNotificationDelegate;
 		InitCount++;
+		UnityEngine.Debug.Log("OneSignal Init " + appId + " " + googleProjectNumber);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Vungle video-ads plugin: no ad is available and no view completes unless a test says so.
+// Stand-in for the Vungle video-ads plugin (logs each call): no ad is available and no view completes unless a test says so.
 using System;
 
 public class AdFinishedEventArgs
@@ -19,16 +19,19 @@ public static class Vungle
 	{
 		AppId = androidAppId;
 		InitCount++;
+		UnityEngine.Debug.Log("Vungle init " + androidAppId + " " + iosAppId + " " + windowsAppId);
 	}
 
 	public static bool isAdvertAvailable()
 	{
+		UnityEngine.Debug.Log("Vungle isAdvertAvailable " + adAvailable);
 		return adAvailable;
 	}
 
 	public static void playAd(bool incentivized, string user, int orientation)
 	{
 		PlayCount++;
+		UnityEngine.Debug.Log("Vungle playAd " + incentivized + " " + user + " " + orientation);
 	}
 
 	// Test hooks: make an ad available, and end the playing ad as watched through or not.

@@ -1,4 +1,4 @@
-// Stand-in for the AppsFlyer attribution plugin: keeps the dev key and gives this install an id.
+// Stand-in for the AppsFlyer attribution plugin: keeps the dev key and gives this install an id; logs each call.
 using System;
 
 public static class AppsFlyer
@@ -9,12 +9,14 @@ public static class AppsFlyer
 	public static void setAppsFlyerKey(string key)
 	{
 		DevKey = key;
+		UnityEngine.Debug.Log("AppsFlyer setAppsFlyerKey " + key);
 	}
 
 	public static string getAppsFlyerId()
 	{
 		if (installId == null)
 			installId = Guid.NewGuid().ToString("N");
+		UnityEngine.Debug.Log("AppsFlyer getAppsFlyerId " + installId);
 		return installId;
 	}
 }

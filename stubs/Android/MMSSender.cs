@@ -1,4 +1,4 @@
-// Stand-in for the com.mms.mmssender Java plugin: the device's MMS sender (records each message) and its GSM module check.
+// Stand-in for the com.mms.mmssender Java plugin: the device's MMS sender (records and logs each message) and its GSM module check.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +11,7 @@ namespace com.mms.mmssender
 		public static void sendMMS(object activity, string message, string pathToImage)
 		{
 			Sent.Add(new KeyValuePair<string, string>(message, pathToImage));
+			UnityEngine.Debug.Log("MMSSender sendMMS " + message + " " + pathToImage);
 		}
 	}
 
