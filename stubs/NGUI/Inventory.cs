@@ -161,7 +161,7 @@ public abstract class UIItemSlot : MonoBehaviour
 	static protected InvGameItem mDraggedItem;
 
 	InvGameItem mItem;
-	string mText = "";
+	string mText; // the label's own text, shown while the slot is empty; null until the first refresh
 
 	abstract protected InvGameItem observedItem { get; }
 	abstract protected InvGameItem Replace(InvGameItem item);
@@ -188,14 +188,11 @@ public abstract class UIItemSlot : MonoBehaviour
 	void Refresh()
 	{
 		InvGameItem i = observedItem;
-		if (mItem == i) return;
+		if (mItem == i && mText != null) return;
 		mItem = i;
+		if (mText == null) mText = label != null ? label.text : "";
 		InvBaseItem baseItem = i != null ? i.baseItem : null;
-		if (label != null)
-		{
-			if (string.IsNullOrEmpty(mText)) mText = label.text;
-			label.text = i != null ? i.name : mText;
-		}
+		if (label != null) label.text = i != null ? i.name : mText;
 		if (icon != null)
 		{
 			icon.enabled = baseItem != null;
