@@ -16,19 +16,10 @@ namespace GoogleMobileAds.Api
 
 	public class AdSize
 	{
-		public int Width { get; private set; }
-		public int Height { get; private set; }
-
-		public AdSize(int width, int height)
-		{
-			Width = width;
-			Height = height;
-		}
 	}
 
 	public class AdFailedToLoadEventArgs : EventArgs
 	{
-		public string Message { get; set; }
 	}
 }
 

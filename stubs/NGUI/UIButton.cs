@@ -18,8 +18,6 @@ public class UIButtonColor : MonoBehaviour
 	protected Color mDefaultColor = Color.white;
 	protected bool mInitDone = false;
 
-	public State state { get { return mState; } set { SetState(value, false); } }
-
 	public Color defaultColor
 	{
 		get { if (!mInitDone) OnInit(); return mDefaultColor; }

@@ -11,7 +11,6 @@ public abstract class UIRect : MonoBehaviour
 		public int absolute = 0;
 		[System.NonSerialized] public UIRect rect;
 
-		public AnchorPoint() { }
 		public AnchorPoint(float relative) { this.relative = relative; }
 
 		public void Set(float relative, float absolute)
@@ -45,8 +44,6 @@ public abstract class UIRect : MonoBehaviour
 	{
 		get { return leftAnchor.target != null || rightAnchor.target != null || topAnchor.target != null || bottomAnchor.target != null; }
 	}
-
-	public void SetAnchor(GameObject go) { SetAnchor(go != null ? go.transform : null); }
 
 	/// Fills the target: every side follows the same side of t.
 	public void SetAnchor(Transform t)

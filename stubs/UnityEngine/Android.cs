@@ -55,23 +55,10 @@ namespace UnityEngine
             return prop.GetValue(target);
         }
 
-        void Write(string name, object value, bool isStatic)
-        {
-            var target = isStatic ? null : instance;
-            value = value is AndroidJavaObject j ? j.instance : value;
-            var field = type.GetField(name, Any);
-            if (field != null) field.SetValue(target, value);
-            else type.GetProperty(name, Any).SetValue(target, value);
-        }
-
         public void Call(string methodName, params object[] args) => Invoke(methodName, args, false);
-        public T Call<T>(string methodName, params object[] args) => (T)Wrap(Invoke(methodName, args, false), typeof(T));
         public void CallStatic(string methodName, params object[] args) => Invoke(methodName, args, true);
         public T CallStatic<T>(string methodName, params object[] args) => (T)Wrap(Invoke(methodName, args, true), typeof(T));
-        public T Get<T>(string fieldName) => (T)Wrap(Read(fieldName, false), typeof(T));
         public T GetStatic<T>(string fieldName) => (T)Wrap(Read(fieldName, true), typeof(T));
-        public void Set<T>(string fieldName, T value) => Write(fieldName, value, false);
-        public void SetStatic<T>(string fieldName, T value) => Write(fieldName, value, true);
         public void Dispose() { }
     }
 

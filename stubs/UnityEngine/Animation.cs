@@ -26,7 +26,6 @@ namespace UnityEngine
         readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
         public AnimationEvent[] events { get => eventList.ToArray(); set { eventList.Clear(); eventList.AddRange(value); } }
         public void AddEvent(AnimationEvent evt) => eventList.Add(evt);
     }
@@ -81,7 +80,6 @@ namespace UnityEngine
         public bool IsPlaying(string name) => this[name]?.enabled == true;
 
         public bool Play() => clip != null && Play(clip.name);
-        public bool Play(PlayMode mode) => Play();
         public bool Play(string name) => Play(name, PlayMode.StopSameLayer);
         public bool Play(string name, PlayMode mode)
         {
@@ -93,11 +91,7 @@ namespace UnityEngine
             state.enabled = true;
             return true;
         }
-        public void Stop() { foreach (var s in States.Values) Reset(s); }
-        public void Stop(string name) { var s = this[name]; if (s != null) Reset(s); }
         public void Sample() { }
-        public void CrossFade(string name) => Play(name);
-        public void CrossFade(string name, float fadeLength) => Play(name);
 
         static void Reset(AnimationState s) { s.enabled = false; s.time = 0; s.nextEvent = 0; }
 
@@ -149,7 +143,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -157,8 +150,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public Keyframe this[int index] => keys[index];
 
         // Hermite interpolation between the keys around the time; clamped outside them.
         public float Evaluate(float t)
@@ -176,13 +167,5 @@ namespace UnityEngine
             }
             return keys[keys.Length - 1].value;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
     }
 }

@@ -6,19 +6,14 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
-        public float progress => 1f;
     }
 
     public static class Application
     {
         public static string persistentDataPath => EngineHost.PersistentDataPath;
         public static string streamingAssetsPath => EngineHost.StreamingAssetsPath;
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static string version { get; set; } = "1.0";
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";
@@ -29,8 +24,6 @@ namespace UnityEngine
             else EngineHost.pendingLevel = index;
         }
         public static void LoadLevel(string name) => LoadLevel(EngineHost.SceneIndex(name));
-        public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation(); }
-        public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
         public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
         public static void Quit() => EngineHost.QuitRequested = true;
     }
@@ -38,8 +31,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => EngineHost.resources.TryGetValue(path, out var o) && o ? o : null;
-        public static Object Load(string path, Type type) { var o = Load(path); return o != null && type.IsInstanceOfType(o) ? o : null; }
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
 
@@ -62,9 +53,7 @@ namespace UnityEngine
 
         static void Set<T>(Dictionary<string, T> d, string key, T value) { DeleteKey(key); d[key] = value; Save(); }
         public static void SetInt(string key, int value) => Set(Data.ints, key, value);
-        public static void SetFloat(string key, float value) => Set(Data.floats, key, value);
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void DeleteKey(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
     }
@@ -73,14 +62,8 @@ namespace UnityEngine
     {
         static void Write(string level, object message) { lock (Console.Out) Console.Out.WriteLine(level + message); }
         public static void Log(object message) => Write("[Log] ", message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Write("[Warning] ", message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Write("[Error] ", message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Write("[Exception] ", exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void Assert(bool condition) { if (!condition) Write("[Assert] ", "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("[Assert] ", message); }
     }
 }

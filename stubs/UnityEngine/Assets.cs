@@ -1,28 +1,22 @@
 // Stand-in for Unity's asset types: Texture/Texture2D (decoded with StbImageSharp; blank 2x2 when missing),
-// Sprite, Material, Shader, AudioClip and AudioSource (plays by game time; no sound).
+// Sprite, Material, AudioClip and AudioSource (plays by game time; no sound).
 using System;
 using StbImageSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-
     public class Texture : Object
     {
         internal int w = 2, h = 2;
         public virtual int width { get => w; set => w = value; }
         public virtual int height { get => h; set => h = value; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
     {
         Color32[] pixels;
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
         public Texture2D(int width, int height) { Resize(width, height); }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
         Texture2D() : this(2, 2) { }
 
         public bool Resize(int width, int height) { w = width; h = height; pixels = new Color32[Math.Max(0, w * h)]; return true; }
@@ -48,22 +42,6 @@ namespace UnityEngine
             catch (Exception) { return false; }
         }
 
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
-        public Color[] GetPixels() => Array.ConvertAll(pixels, p => (Color)p);
-        public Color[] GetPixels(int x, int y, int bw, int bh)
-        {
-            var r = new Color[bw * bh];
-            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-        public void SetPixels32(Color32[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
-        public void SetPixels(Color[] colors) => SetPixels32(Array.ConvertAll(colors, c => (Color32)c));
-        public void SetPixels(int x, int y, int bw, int bh, Color[] colors) { for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, colors[j * bw + i]); }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-
         internal static Texture2D Placeholder() => new Texture2D(2, 2);
     }
 
@@ -74,28 +52,15 @@ namespace UnityEngine
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
     }
 
-    public sealed class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     public class Material : Object
     {
-        public Shader shader;
-        public Texture mainTexture;
         public Color color = Color.white;
-        public int renderQueue = 3000;
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; renderQueue = source.renderQueue; name = source.name; }
-        public void SetTexture(string propertyName, Texture texture) { if (propertyName == "_MainTex") mainTexture = texture; }
-        public Texture GetTexture(string propertyName) => propertyName == "_MainTex" ? mainTexture : null;
         public void SetFloat(string propertyName, float value) { }
     }
 
@@ -104,7 +69,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int channels { get; internal set; } = 2;
 
         // The length read from the data: a WAV header's byte rate, else a 128 kbit/s stream.
         internal static AudioClip FromBytes(string name, byte[] data, AudioType type)
@@ -125,17 +89,8 @@ namespace UnityEngine
         float startedAt;
 
         public bool isPlaying => playing && clip != null && (loop || Time.time - startedAt < clip.length);
-        public float time
-        {
-            get => clip == null || !playing ? 0 : (Time.time - startedAt) % Math.Max(clip.length, 1e-6f);
-            set => startedAt = Time.time - value;
-        }
 
         public void Play() { playing = clip != null; startedAt = Time.time; }
-        public void Play(ulong delay) => Play();
-        public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip oneShot) { }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
 
         void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
     }

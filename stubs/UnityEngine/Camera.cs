@@ -8,18 +8,15 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0, 0, 1, 1);
 
         public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public static Camera current => main;
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
 
         public int pixelWidth => (int)(Screen.width * rect.width);
         public int pixelHeight => (int)(Screen.height * rect.height);
         public Rect pixelRect => new Rect(Screen.width * rect.x, Screen.height * rect.y, pixelWidth, pixelHeight);
-        public float aspect => pixelHeight == 0 ? 1 : pixelWidth / (float)pixelHeight;
 
         float UnitsPerPixel => orthographicSize * 2f / Math.Max(1, pixelHeight);
 

@@ -19,13 +19,6 @@ namespace UnityEngine
         public void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Phase { Update, Fixed, EndOfFrame }
@@ -116,7 +109,6 @@ namespace UnityEngine
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
 
         internal static void TickInvokes()
         {

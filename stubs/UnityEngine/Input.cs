@@ -4,13 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public float deltaTime { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
@@ -56,15 +52,11 @@ namespace UnityEngine
         public int refreshRate { get; set; }
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
-
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static float dpi { get; set; } = 160f;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 }

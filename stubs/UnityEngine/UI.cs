@@ -1,4 +1,4 @@
-// Stand-in for Unity's uGUI (UnityEngine.UI: Image, Text, Selectable, Button, Toggle, SpriteState), CanvasGroup,
+// Stand-in for Unity's uGUI (UnityEngine.UI: Image, Text, Selectable, Toggle, SpriteState), CanvasGroup,
 // UnityEngine.Events (UnityEvent) and UnityEngine.EventSystems.EventSystem; nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -9,30 +9,18 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        public bool interactable = true, blocksRaycasts = true;
     }
 }
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-
-    public class UnityEvent
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-    }
 
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }
@@ -66,35 +54,23 @@ namespace UnityEngine.UI
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
         public Sprite sprite;
         public Type type;
-        public float fillAmount = 1f;
     }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     [Serializable]
     public struct SpriteState
     {
         public Sprite pressedSprite { get; set; }
-        public Sprite disabledSprite { get; set; }
     }
 
     public class Selectable : UIBehaviour
     {
-        public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
-        public bool interactable = true;
-        public Transition transition = Transition.ColorTint;
         public Graphic targetGraphic;
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-    }
-
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable

@@ -1,7 +1,6 @@
-// Stand-in for Unity's WWW and WWWForm: downloads http(s) URLs with HttpClient in the background and reads
+// Stand-in for Unity's WWW: downloads http(s) URLs with HttpClient in the background and reads
 // file:// URLs and plain paths; a coroutine that yields it waits until isDone.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -9,14 +8,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWWForm
-    {
-        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public byte[] data => Encoding.UTF8.GetBytes(new FormUrlEncodedContent(fields).ReadAsStringAsync().Result);
-    }
-
     public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
@@ -33,7 +24,6 @@ namespace UnityEngine
         readonly int frame = Time.frameCount;
 
         public WWW(string url) : this(url, (byte[])null) { }
-        public WWW(string url, WWWForm form) : this(url, form?.data) { }
         public WWW(string url, byte[] postData)
         {
             this.url = url;
@@ -106,9 +96,6 @@ namespace UnityEngine
         }
         public Texture2D textureNonReadable => texture;
 
-        public AudioClip GetAudioClip() => GetAudioClip(false, false, AudioType.UNKNOWN);
-        public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false, AudioType.UNKNOWN);
-        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip(threeD, stream, AudioType.UNKNOWN);
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) =>
             AudioClip.FromBytes(Path.GetFileNameWithoutExtension(url), bytes, audioType);
 
