@@ -37,11 +37,13 @@ public static class PuzzleScene
         toolbar.C<TweenPosition>().enabled = false;
         toolbar.C<TweenPosition>().onFinished.Add(new EventDelegate(toolbarHolder.Unlock));
         toolbar.transform.localPosition = new Vector3(0, -235, 0);
-        var mask = Go(toolbar, "Scroll Mask", typeof(UIWidget));
+        var mask = Go(toolbar, "Scroll Mask", typeof(UIWidget), typeof(BoxCollider), typeof(UIDragDropContainer));
+        mask.C<UIWidget>().autoResizeBoxCollider = true; // the whole tray takes drops
         Size(mask.C<UIWidget>(), 1000, 120);
         var scroller = Go(mask, "Scroller", typeof(UIWidget), typeof(UIScrollView));
         var tray = Go(scroller, "Pieces", typeof(UIWidget), typeof(UIGrid));
         tray.C<UIGrid>().cellWidth = 64; // a tray cell a little wider than a tray piece (48)
+        mask.C<UIDragDropContainer>().reparentTarget = tray.transform; // a piece dropped on the tray goes among its pieces
 
         var buttons = Go(toolbar, "Buttons", typeof(UIWidget));
         var home = Go(buttons, "Home", typeof(UI2DSprite), typeof(HomeBehavior));

@@ -1,6 +1,7 @@
-// Stand-in for NGUI's UICamera and UIEventListener: no raycasting; the host names the object that a
-// click or a drag lands on (UICamera.Click / UICamera.Drag) and the events are sent to it as
-// messages (OnPress, OnClick, OnDragStart, OnDrag, OnDragEnd, OnDrop) and to the static delegates.
+// Stand-in for NGUI's UICamera and UIEventListener: the host names the object that a click or a
+// drag lands on (UICamera.Click / UICamera.Drag) and the events are sent to it as messages
+// (OnPress, OnClick, OnDragStart, OnDrag, OnDragEnd, OnDrop) and to the static delegates. No
+// physics: the object under a drag's release point is the one whose box collider holds it on screen.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -25,7 +26,7 @@ public class UICamera : MonoBehaviour
 
 	/// The touch being processed while an event is sent; null between events.
 	static public MouseOrTouch currentTouch;
-	/// The object under the pointer when a drag ends (receives OnDrop); set by the host, null if none.
+	/// The object under the pointer when a drag ends (receives OnDrop); null if none.
 	static public GameObject hoveredObject;
 
 	static public void Notify(GameObject go, string funcName, object obj)
@@ -41,6 +42,25 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy) return false;
 		Collider col = go.GetComponent<Collider>();
 		return col == null || col.enabled;
+	}
+
+	/// Of the enabled box colliders that hold the screen point (through the main camera), the one with
+	/// the highest widget depth; the dragged object is left out (NGUI's drag-and-drop item turns its
+	/// collider off while dragged).
+	static GameObject Raycast(Vector2 pos, GameObject dragged)
+	{
+		Vector3 p = Camera.main.ScreenToWorldPoint(pos);
+		GameObject hit = null;
+		int hitDepth = int.MinValue;
+		foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+		{
+			Vector3 local = box.transform.InverseTransformPoint(p) - box.center;
+			if (!box.enabled || box.gameObject == dragged || Mathf.Abs(local.x) > box.size.x / 2 || Mathf.Abs(local.y) > box.size.y / 2) continue;
+			UIWidget w = box.GetComponent<UIWidget>();
+			int depth = w != null ? w.depth : 0;
+			if (depth > hitDepth) { hit = box.gameObject; hitDepth = depth; }
+		}
+		return hit;
 	}
 
 	static MouseOrTouch Begin(GameObject go)
@@ -101,6 +121,7 @@ public class UICamera : MonoBehaviour
 			EngineHost.Step();
 		}
 		currentTouch = t;
+		hoveredObject = Raycast(t.pos, t.dragged);
 		Notify(go, "OnDragEnd", null);
 		currentTouch = t;
 		if (hoveredObject != null) Notify(hoveredObject, "OnDrop", go);

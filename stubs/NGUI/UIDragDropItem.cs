@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIDragDropItem: an item that a press and drag pick up, move with the touch
-// and release; while it is dragged its scroll view and button are left alone.
+// Stand-in for NGUI's UIDragDropItem and UIDragDropContainer: an item that a press and drag pick
+// up, move with the touch and release; while it is dragged its scroll view and button are left
+// alone. Released over a container, it goes under the container's reparent target.
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -115,10 +116,22 @@ public class UIDragDropItem : MonoBehaviour
 		mTrans.localPosition += (Vector3)delta;
 	}
 
-	/// Back under the parent it was taken from (nothing here accepts drops), and its layout is redone.
+	/// Under the container on the surface (or above it), else back under the parent it was taken from;
+	/// that parent is now its own, and its layout is redone.
 	protected virtual void OnDragDropRelease(GameObject surface)
 	{
-		if (mTrans.parent != mParent) mTrans.parent = mParent;
+		UIDragDropContainer container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface) : null;
+		if (container != null)
+		{
+			mTrans.parent = container.reparentTarget != null ? container.reparentTarget : container.transform;
+			Vector3 pos = mTrans.localPosition;
+			pos.z = 0f;
+			mTrans.localPosition = pos;
+		}
+		else if (mTrans.parent != mParent) mTrans.parent = mParent;
+		mParent = mTrans.parent;
+		mGrid = mParent != null ? mParent.GetComponent<UIGrid>() : null;
+		mTable = mParent != null ? mParent.GetComponent<UITable>() : null;
 		if (mButton != null) mButton.isEnabled = true;
 		if (mDragScrollView != null) mDragScrollView.enabled = true;
 		if (mGrid != null) mGrid.repositionNow = true;
@@ -128,4 +141,10 @@ public class UIDragDropItem : MonoBehaviour
 	}
 
 	protected virtual void OnDragDropEnd() { }
+}
+
+/// A surface that takes dropped items: under reparentTarget, or under the container itself if none.
+public class UIDragDropContainer : MonoBehaviour
+{
+	public Transform reparentTarget;
 }
