@@ -213,4 +213,29 @@ public class PuzzleTests
         }
         Assert.Same(a.getGroup(), b.getGroup());
     }
+
+    [Fact]
+    public void ALoosePieceDroppedOnTheTrayGoesBackButAJoinedPairStaysOnTheField()
+    {
+        Play();
+        Vector2 tray = Camera.main.WorldToScreenPoint(Puzzle.Instance.scrollMask.transform.position);
+        void OverTheTray(PuzzlePiece piece) // the piece ends a little above the tray's middle, the pointer a little below
+        {
+            Vector2 from = Camera.main.WorldToScreenPoint(piece.getTransform().position);
+            Gesture(piece, from, (tray - from) / 1.125f);
+        }
+        var loose = NextInTray();
+        Drop(loose, new Vector2(0, 0));
+        OverTheTray(loose);
+        Assert.Equal(Puzzle.Instance.containerScroller, loose.getTransform().parent);
+        Assert.Equal(1, PuzzleState.Load(Path.Combine(Saves, "classics_0_0.save_v2")).pieces[loose.getID()].container);
+
+        var pair = loose;
+        while (pair.getGroup().getGroupSize() < 2)
+        {
+            Drop(pair = NextInTray(), PuzzleGrid.indexToCoordinates(pair.getID()));
+        }
+        OverTheTray(pair.getGroup().getMemberPieces().OrderBy(p => p.getCoordinates().y).First()); // the lowest: the pointer below it is on no other
+        Assert.All(pair.getGroup().getMemberPieces(), p => Assert.Equal(Puzzle.Instance.containerField, p.getTransform().parent));
+    }
 }
