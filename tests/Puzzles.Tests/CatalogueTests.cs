@@ -119,20 +119,16 @@ public class CatalogueTests
     {
         var set = Catalogue(alias);
         Soomla.Store.SoomlaStore.TestSetBalance(set.ProductID, balance);
-        try
+        set.SuppressStatusPaid = suppressPaid;
+        set.FreeDateFrame = freeToday ? new DateFrame(DateTime.Today, DateTime.Today) : set.FreeDateFrame;
+        foreach (var file in set.Pictures.Select(p => p.TexturePath).Prepend(set.ArchivePath).Take(filesOnDisk == 2 ? 9 : filesOnDisk))
         {
-            set.SuppressStatusPaid = suppressPaid;
-            set.FreeDateFrame = freeToday ? new DateFrame(DateTime.Today, DateTime.Today) : set.FreeDateFrame;
-            foreach (var file in set.Pictures.Select(p => p.TexturePath).Prepend(set.ArchivePath).Take(filesOnDisk == 2 ? 9 : filesOnDisk))
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(file));
-                File.WriteAllText(file, "");
-            }
-            set.UpdateStatus();
-            Assert.Equal((status, downloadable), (set.Status, set.CouldBeDownloaded));
-            Assert.Equal(balance == 0 && !freeToday, !Content.GetPictureByAliasAndIndex(alias, 1).IsFree);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "");
         }
-        finally { Soomla.Store.SoomlaStore.TestSetBalance(set.ProductID, 0); }
+        set.UpdateStatus();
+        Assert.Equal((status, downloadable), (set.Status, set.CouldBeDownloaded));
+        Assert.Equal(balance == 0 && !freeToday, !Content.GetPictureByAliasAndIndex(alias, 1).IsFree);
     }
 
     [Fact]

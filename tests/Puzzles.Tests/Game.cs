@@ -1,6 +1,7 @@
 // Test helpers: one data folder for the run (Location.Local keeps the first one it reads), a fresh
 // engine, data folder and game statics for each test, and the scenes as the host builds them.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,18 +24,26 @@ public static class Game
             .SelectMany(a => a.GetTypes())
             .Where(t => !t.ContainsGenericParameters)
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .Where(f => !f.IsLiteral && (!f.IsInitOnly || typeof(ICollection).IsAssignableFrom(f.FieldType)))
             .Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)))
             .ToList();
     }
 
-    /// <summary>A new start: no objects, no saved data, the game's statics as they were at load.</summary>
+    /// <summary>A new start: no objects, no saved data, the game's statics as they were at load, their lists and dictionaries empty.</summary>
     public static void Fresh()
     {
         EngineHost.Reset();
         foreach (var pair in statics)
         {
-            pair.Key.SetValue(null, pair.Value);
+            if (!pair.Key.IsInitOnly)
+            {
+                pair.Key.SetValue(null, pair.Value);
+            }
+            (pair.Value as IDictionary)?.Clear();
+            if (pair.Value is IList { IsFixedSize: false } list)
+            {
+                list.Clear();
+            }
         }
         if (Directory.Exists(DataDir))
         {

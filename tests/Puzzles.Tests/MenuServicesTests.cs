@@ -27,10 +27,6 @@ public class MenuServicesTests
     /// <summary>StartMenu, or the same with something set on the device first.</summary>
     static void Start(System.Action device = null)
     {
-        Ads.MMMADVT.Calls.Clear();
-        Ads.MMMInterstitial.Calls.Clear();
-        FlurryLogger.Events.Clear();
-        com.mms.mmssender.MMSSender.Sent.Clear();
         if (device == null)
         {
             Game.StartMenu();

@@ -1,23 +1,13 @@
 // Issue 5: store and purchases through the menu (UIManager, interceptor panel, purchase dialog, store stand-in).
-using System;
 using DLC;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-public class StoreTests : IDisposable
+public class StoreTests
 {
     const string M = "UI Root/UI Manager";
     const string Interceptor = M + "/UI controlls/InterceptContainer(Clone)";
-
-    public void Dispose()
-    {
-        SoomlaStore.TestCompleteNextPurchase = false;
-        foreach (var id in new[] { "set_oldtown", "set_animals", "no_ads", "set_myimages" })
-        {
-            SoomlaStore.TestSetBalance(id, 0);
-        }
-    }
 
     static string Tile(string alias)
     {
