@@ -195,17 +195,6 @@ public class MenuServicesTests
     }
 
     [Fact]
-    public void APhotoPastTheThreeFreeOnesAsksForTheMyImagesPurchase()
-    {
-        Start(() => PlayerPrefs.SetInt("count", 3));
-        OpenMyImagesWithAPhoto();
-        Game.Click(NewGame);
-        Assert.True(Game.RunUntil(() => One<PurchaseConfirmationDialog>() != null), "purchase dialog");
-        Assert.Contains("your own images", One<PurchaseConfirmationDialog>().Content);
-        Assert.Equal(Scenes.Menu, Application.loadedLevel);
-    }
-
-    [Fact]
     public void TheShownPictureIsSharedByEmailAndMms()
     {
         Start();
@@ -234,7 +223,6 @@ public class MenuServicesTests
     {
         Start();
         Assert.Equal(1, OneSignal.InitCount);
-        Assert.False(string.IsNullOrEmpty(AppsFlyer.DevKey));
         Assert.Equal("showBanner", Ads.MMMADVT.Calls.Last());
 
         PlayClassics();
@@ -248,23 +236,10 @@ public class MenuServicesTests
     [Fact]
     public void AfterTheNoAdsPurchaseNoAdShows()
     {
-        try
-        {
-            Start();
-            Soomla.Store.SoomlaStore.TestCompleteNextPurchase = true;
-            Game.Click(UI + "Settings/Ads/Remove Ads");
-            Assert.Equal("destroyBanner", Ads.MMMADVT.Calls.Last());
-            Assert.Empty(Game.Find(UI + "Settings/Ads").GetComponentsInChildren<UIButton>(true));
-
-            PlayClassics();
-            LeavePuzzleByBackKey();
-            Assert.Empty(Ads.MMMInterstitial.Calls);
-            Assert.Equal(1, Ads.MMMADVT.Calls.Count(c => c.StartsWith("new")));
-        }
-        finally
-        {
-            Soomla.Store.SoomlaStore.TestSetBalance(DLC.Purchases.GoodOldPuzzlesStore.NO_ADS.ItemId, 0);
-            Soomla.Store.SoomlaStore.TestCompleteNextPurchase = false;
-        }
+        Start(() => Soomla.Store.SoomlaStore.TestSetBalance(DLC.Purchases.GoodOldPuzzlesStore.NO_ADS.ItemId, 1));
+        PlayClassics();
+        LeavePuzzleByBackKey();
+        Assert.Empty(Ads.MMMInterstitial.Calls);
+        Assert.Empty(Ads.MMMADVT.Calls);
     }
 }

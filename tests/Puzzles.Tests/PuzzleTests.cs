@@ -68,7 +68,7 @@ public class PuzzleTests
     {
         Game.Click(Buttons + "Home");
         var dialog = Object.FindObjectOfType<DialogBox.DialogBoxMorph>();
-        Assert.NotNull(dialog);
+        Assert.True(dialog != null && Application.loadedLevelName == "main", "Home asks first");
         UICamera.Click(dialog.transform.Find("Yes No Buttons/Yes").gameObject);
         Assert.True(Game.RunUntil(() => Application.loadedLevel == Scenes.Menu && UIManager.Instance != null && Object.FindObjectsOfType<PackageBehavior>().Length > 0), "back in the menu");
     }
@@ -177,16 +177,6 @@ public class PuzzleTests
         Assert.Equal(new Vector2(0, 0), Pieces[placed[0].getID()].getCoordinates());
         Assert.Equal(new Vector2(6, 3), Pieces[placed[1].getID()].getCoordinates());
         Assert.Equal(26, Pieces.Count(p => !p.onField));
-    }
-
-    [Fact]
-    public void HomeAsksBeforeLeavingAnUnfinishedPuzzle()
-    {
-        Play();
-        Game.Click(Buttons + "Home");
-        Assert.Equal("main", Application.loadedLevelName);
-        Assert.NotNull(Object.FindObjectOfType<DialogBox.DialogBoxMorph>());
-        LeaveByHome();
     }
 
     [Fact]

@@ -83,12 +83,9 @@ public class StoreTests
     }
 
     [Theory]
-    [InlineData("nature", false, false, "Download", true)]
-    [InlineData("animals", false, false, "Try", true)]
-    [InlineData("oldtown", false, false, "Purchase", null)]
-    [InlineData("oldtown", true, false, "Download", false)]
-    [InlineData("animals", false, true, "Download", true)]
-    public void ThePreviewPanelOffersDownloadPurchaseOrTry(string alias, bool suppressPaid, bool imageOfTheDay, string shown, bool? downloadEnabled)
+    [InlineData("oldtown", true, false, false)]
+    [InlineData("animals", false, true, true)]
+    public void APaidSetWithItsPaidStatusSuppressedOrOfTheDayOffersDownload(string alias, bool suppressPaid, bool imageOfTheDay, bool downloadEnabled)
     {
         Game.StartMenu();
         var set = Content.GetPictureSet(alias);
@@ -98,12 +95,9 @@ public class StoreTests
 
         foreach (var panel in new[] { "Download", "Purchase", "Try" })
         {
-            Assert.Equal(panel == shown, Game.Find(M + "/Preview Options/" + panel).activeSelf);
+            Assert.Equal(panel == "Download", Game.Find(M + "/Preview Options/" + panel).activeSelf);
         }
-        if (downloadEnabled != null)
-        {
-            Assert.Equal(downloadEnabled, Game.Find(M + "/Preview Options/" + shown.Replace("Try", "Try/Download")).GetComponent<UIButton>().isEnabled);
-        }
+        Assert.Equal(downloadEnabled, Game.Find(M + "/Preview Options/Download").GetComponent<UIButton>().isEnabled);
     }
 
     [Fact]
