@@ -105,6 +105,7 @@ public class StoreTests
     {
         Game.StartMenu();
         SoomlaStore.TestSetBalance("set_oldtown", 1);
+        SoomlaStore.TestSetBalance("set_animals", 1);
         Game.Click(M + "/UI controlls/Settings Button");
         Game.Click(M + "/Settings/Restore Purchases");
 
@@ -112,7 +113,7 @@ public class StoreTests
         Assert.Equal("Purchases restored successfully!", restore.GetComponentInChildren<UILabel>().text);
         Assert.False(restore.GetComponent<UIButton>().enabled);
         Assert.Equal("NOT_DOWNLOADED", TileStatus("oldtown"));
-        Assert.Equal("NOT_DOWNLOADED", TileStatus("animals"));
+        Assert.Equal(0f, Game.Find(Tile("animals") + "/Status/Purchase Icon").GetComponent<UIWidget>().alpha); // bought: its purchase icon goes
     }
 
     [Fact]
@@ -137,10 +138,14 @@ public class StoreTests
         {
             GalleryPurchasedInfo.isNewGameAllowed(earlier); // three games already played on other own images
         }
+        string unlock = "Unlock unlimited puzzles from your own images and photos for $0.99", cancelled = null;
         Game.Click(M + "/Image Options/Game Buttons/New Game");
-        Assert.Equal("Unlock unlimited puzzles from your own images and photos for $0.99", DialogText());
+        Assert.Equal(unlock, DialogText());
+        StoreEvents.OnMarketPurchaseCancelled += item => cancelled = item.ItemId;
         Answer("Yes");
-        Assert.Equal(Scenes.Menu, Application.loadedLevel);
+        Assert.Equal("set_myimages", cancelled);
+        Game.Click(M + "/Image Options/Game Buttons/New Game");
+        Assert.Equal(unlock, DialogText()); // the fourth game stays locked
     }
 
     [Fact]
