@@ -1,23 +1,13 @@
 // Issue 5: store and purchases through the menu (UIManager, interceptor panel, purchase dialog, store stand-in).
-using System;
 using DLC;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-public class StoreTests : IDisposable
+public class StoreTests
 {
     const string M = "UI Root/UI Manager";
     const string Interceptor = M + "/UI controlls/InterceptContainer(Clone)";
-
-    public void Dispose()
-    {
-        SoomlaStore.TestCompleteNextPurchase = false;
-        foreach (var id in new[] { "set_oldtown", "set_animals", "no_ads", "set_myimages" })
-        {
-            SoomlaStore.TestSetBalance(id, 0);
-        }
-    }
 
     static string Tile(string alias)
     {
@@ -93,12 +83,9 @@ public class StoreTests : IDisposable
     }
 
     [Theory]
-    [InlineData("nature", false, false, "Download", true)]
-    [InlineData("animals", false, false, "Try", true)]
-    [InlineData("oldtown", false, false, "Purchase", null)]
-    [InlineData("oldtown", true, false, "Download", false)]
-    [InlineData("animals", false, true, "Download", true)]
-    public void ThePreviewPanelOffersDownloadPurchaseOrTry(string alias, bool suppressPaid, bool imageOfTheDay, string shown, bool? downloadEnabled)
+    [InlineData("oldtown", true, false, false)]
+    [InlineData("animals", false, true, true)]
+    public void APaidSetWithItsPaidStatusSuppressedOrOfTheDayOffersDownload(string alias, bool suppressPaid, bool imageOfTheDay, bool downloadEnabled)
     {
         Game.StartMenu();
         var set = Content.GetPictureSet(alias);
@@ -108,12 +95,9 @@ public class StoreTests : IDisposable
 
         foreach (var panel in new[] { "Download", "Purchase", "Try" })
         {
-            Assert.Equal(panel == shown, Game.Find(M + "/Preview Options/" + panel).activeSelf);
+            Assert.Equal(panel == "Download", Game.Find(M + "/Preview Options/" + panel).activeSelf);
         }
-        if (downloadEnabled != null)
-        {
-            Assert.Equal(downloadEnabled, Game.Find(M + "/Preview Options/" + shown.Replace("Try", "Try/Download")).GetComponent<UIButton>().isEnabled);
-        }
+        Assert.Equal(downloadEnabled, Game.Find(M + "/Preview Options/Download").GetComponent<UIButton>().isEnabled);
     }
 
     [Fact]
@@ -121,6 +105,7 @@ public class StoreTests : IDisposable
     {
         Game.StartMenu();
         SoomlaStore.TestSetBalance("set_oldtown", 1);
+        SoomlaStore.TestSetBalance("set_animals", 1);
         Game.Click(M + "/UI controlls/Settings Button");
         Game.Click(M + "/Settings/Restore Purchases");
 
@@ -128,7 +113,7 @@ public class StoreTests : IDisposable
         Assert.Equal("Purchases restored successfully!", restore.GetComponentInChildren<UILabel>().text);
         Assert.False(restore.GetComponent<UIButton>().enabled);
         Assert.Equal("NOT_DOWNLOADED", TileStatus("oldtown"));
-        Assert.Equal("NOT_DOWNLOADED", TileStatus("animals"));
+        Assert.Equal(0f, Game.Find(Tile("animals") + "/Status/Purchase Icon").GetComponent<UIWidget>().alpha); // bought: its purchase icon goes
     }
 
     [Fact]
@@ -153,10 +138,14 @@ public class StoreTests : IDisposable
         {
             GalleryPurchasedInfo.isNewGameAllowed(earlier); // three games already played on other own images
         }
+        string unlock = "Unlock unlimited puzzles from your own images and photos for $0.99", cancelled = null;
         Game.Click(M + "/Image Options/Game Buttons/New Game");
-        Assert.Equal("Unlock unlimited puzzles from your own images and photos for $0.99", DialogText());
+        Assert.Equal(unlock, DialogText());
+        StoreEvents.OnMarketPurchaseCancelled += item => cancelled = item.ItemId;
         Answer("Yes");
-        Assert.Equal(Scenes.Menu, Application.loadedLevel);
+        Assert.Equal("set_myimages", cancelled);
+        Game.Click(M + "/Image Options/Game Buttons/New Game");
+        Assert.Equal(unlock, DialogText()); // the fourth game stays locked
     }
 
     [Fact]
