@@ -212,7 +212,9 @@ public static class MenuScene
     static void ResourcePrefabs(GameObject prefabs)
     {
         EngineHost.RegisterResource("Prefabs/SectionPrefab", SectionPrefab(prefabs, "SectionPrefab"));
-        EngineHost.RegisterResource("Prefabs/BannerSectionPrefab", SectionPrefab(prefabs, "BannerSectionPrefab"));
+        var bannerSection = SectionPrefab(prefabs, "BannerSectionPrefab");
+        bannerSection.C<SectionBehaviour>().ContentType = DLC.StoreSectionContentType.BANNER;
+        EngineHost.RegisterResource("Prefabs/BannerSectionPrefab", bannerSection);
         EngineHost.RegisterResource("Prefabs/BannerPrefab", BannerPrefab(prefabs, "BannerPrefab"));
         EngineHost.RegisterResource("Textures/UI/locked_image_small", Blank("locked_image_small"));
 

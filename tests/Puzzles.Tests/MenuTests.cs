@@ -84,12 +84,13 @@ public class MenuTests
         Assert.True(Game.Find(Tile("classics") + "/Love").activeSelf);
         EngineHost.PressKey(KeyCode.Escape);
         Assert.True(Game.RunUntil(() => UIManager.Instance.PackageCanBeChanged, 5), "the page closes");
+        Assert.True(Game.Find(Sections + "offers").activeSelf); // with no filter on, the banner section shows
 
         Game.Click(Ui + "UI controlls/Favorite Filter");
         Assert.True(Game.Find(Tile("classics")).activeSelf);
         Assert.False(Game.Find(Tile("nature")).activeSelf);
         Assert.False(Game.Find(Sections + "premium").activeSelf);
-        Assert.False(Game.Find(Sections + "offers").activeSelf);
+        Assert.False(Game.Find(Sections + "offers").activeSelf); // under a filter only with ShowInFilter, which a nameless section leaves unset
     }
 
     [Fact]
