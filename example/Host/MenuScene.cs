@@ -2,6 +2,7 @@
 // prefabs (Resources and serialized), animation clips with their events and button wiring the
 // menu's scripts look up or bind. One line per object where it fits.
 using System;
+using System.IO;
 using DialogBox;
 using UnityEngine;
 using static Kit;
@@ -9,6 +10,7 @@ using static Kit;
 public static class MenuScene
 {
     public const float Time = 0.3f;
+    const string BlankPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII="; // 1x1, transparent
 
     public static void Build()
     {
@@ -61,6 +63,14 @@ public static class MenuScene
         var regularItems = Go(regular, "Regular Items", typeof(UIWidget), typeof(UIGrid));
         var lastPoint = Go(all, "Last Scroll Point", typeof(UIWidget));
         var pages = Go(ui, "Pages", typeof(UIWidget), typeof(RectTransformChanger));
+        // The Started and Completed tiles read their covers from the data folder (PictureSet.CoverPath),
+        // where nothing downloads one: blank placeholders stand there.
+        foreach (var alias in new[] { "Started", "Completed" })
+        {
+            string cover = new DLC.PictureSet { Alias = alias }.CoverPath;
+            Directory.CreateDirectory(Path.GetDirectoryName(cover));
+            File.WriteAllBytes(cover, Convert.FromBase64String(BlankPng));
+        }
 
         // The picture's options (game buttons, modes, sharing).
         var favorite = Go(header, "Favorite", typeof(UI2DSprite), typeof(UIButton), typeof(UIToggle), typeof(BoxCollider), typeof(AddFavoriteButtonBehavior));
