@@ -34,13 +34,12 @@ public static class MenuScene
         Click(preview, preview.C<PreviewButtonBehavior>(), "OnpreviewButton");
         var ui = Go(root, "UI Manager", typeof(UIWidget), typeof(Animation));
         header.transform.SetParent(ui.transform, false);
-        // The menu clips: the list gives way to the open page's header and options; their end
-        // events (OnPageShown / OnPageHidden) have no code caller.
+        // The menu clips: the list gives way to the open page's header and options (an empty My
+        // Images page: the header only, its first photo brings the options in); their end events
+        // (OnPageShown / OnPageHidden) have no code caller.
         const string packages = "Package List", head = "Page Header", opts = "Image Options", prev = "Preview Options", mine = "My Images Panel";
-        foreach (var show in new[] { "ShowcaseShow", "ShowcaseShowMyImages" })
-        {
-            Fade(ui, show, Time, "OnPageShown", packages, 0, head, 1, opts, 1);
-        }
+        Fade(ui, "ShowcaseShow", Time, "OnPageShown", packages, 0, head, 1, opts, 1);
+        Fade(ui, "ShowcaseShowMyImages", Time, "OnPageShown", packages, 0, head, 1);
         foreach (var hide in new[] { "ShowcaseHide", "ShowcaseHideWithoutButtons", "ShowcaseHideMyImages" })
         {
             Fade(ui, hide, Time, "OnPageHidden", packages, 1, head, 0, opts, 0, mine, 0);
@@ -51,7 +50,7 @@ public static class MenuScene
         Fade(ui, "HideImageOptionsPanel", Time, null, opts, 0);
         Fade(ui, "ShowGalleryButtons", Time, null, mine, 1);
         Fade(ui, "HideGalleryButtons", Time, null, mine, 0);
-        Fade(ui, "ShowButtonsPanel", Time, null, mine, 1);
+        Fade(ui, "ShowButtonsPanel", Time, null, opts, 1);
 
         // The package list: special tiles (My Images, Started, Completed), sections, placeholders.
         var list = Go(ui, "Package List", typeof(UIWidget), typeof(UIScrollView));

@@ -104,6 +104,18 @@ public class MenuTests
     }
 
     [Fact]
+    public void AnEmptyMyImagesPageHasNoGameButtonsUntilTheFirstPhoto()
+    {
+        Game.StartMenu();
+        com.gallery.myimagesgallery.MyImagesGallery.Picture = Directory.GetFiles(Game.DataDir, "*.png", SearchOption.AllDirectories)[0]; // any picture stands for the photo
+        Game.Click(Ui + "Package List/All Packages/Special Packages/Special Items/Package MyImages");
+        Assert.True(Game.RunUntil(() => C<UIWidget>(Ui + "Page Header").alpha == 1 && C<UIWidget>(Ui + "My Images Panel").alpha == 1, 5), "the page opens");
+        Assert.Equal(0, C<UIWidget>(Ui + "Image Options").alpha);
+        Game.Click(Ui + "My Images Panel/Gallery");
+        Assert.True(Game.RunUntil(() => C<UIWidget>(Ui + "Image Options").alpha == 1, 5), "the first photo brings the game buttons in");
+    }
+
+    [Fact]
     public void AnAvailableSetOpensItsShowcaseAndThePreviewGridJumpsToAPicture()
     {
         Game.StartMenu();

@@ -146,7 +146,7 @@ public class StoreTests : IDisposable
         Assert.Equal(new[] { "destroyBanner" }, com.galvotro.mmads.MMMADVT.Calls);
 
         com.gallery.myimagesgallery.MyImagesGallery.Picture = System.IO.Path.GetFullPath("../../stubs/content-server/www/Textures/Packages/Covers/classics.png", System.IO.Path.GetDirectoryName(Source()));
-        Open("MyImages", "Image Options");
+        Open("MyImages", "My Images Panel");
         Game.Click(M + "/My Images Panel/Gallery");
         Assert.True(Game.RunUntil(() => Content.MyImages.Size == 1, 5));
         for (int earlier = 2; earlier <= 4; earlier++)
