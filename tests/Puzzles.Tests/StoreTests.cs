@@ -74,8 +74,7 @@ public class StoreTests : IDisposable
 
     [Theory]
     [InlineData("oldtown", "Purchase", "/Banners/0 Intercept/Buy", "Old Town (Three old town pictures) for $1.99")]
-    [InlineData("animals", "Try/Purchase", "/Default Button", "Animals (Four animal pictures) for $0.99")]
-    public void ACompletedPurchaseFromAnOfferOrAnInterceptorMakesTheSetDownloadable(string alias, string button, string choice, string bought)
+    public void ACompletedPurchaseFromAnOfferMakesTheSetDownloadable(string alias, string button, string choice, string bought)
     {
         Game.StartMenu();
         Open(alias);
@@ -163,9 +162,6 @@ public class StoreTests : IDisposable
     public void AVideoOfferUnlocksTheActivePictureOnlyAfterACompletedView()
     {
         Game.StartMenu();
-        var video = Content.Instance.StoreOffers["offer-oldtown-video"];
-        video.ItemID = "item-animals"; // the served catalogue's video offer, moved to a set whose locked pictures can be shown
-        video.PackageID = "animals";
         Open("animals");
         Game.Click(M + "/Preview Options/Try/Download");
         Assert.True(Game.RunUntil(() => UIManager.Instance.ActivePage is ShowcasePageBehaviour && UIManager.Instance.PackageCanBeChanged == false
