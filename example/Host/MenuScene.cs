@@ -2,6 +2,7 @@
 // prefabs (Resources and serialized), animation clips with their events and button wiring the
 // menu's scripts look up or bind. One line per object where it fits.
 using System;
+using System.IO;
 using DialogBox;
 using UnityEngine;
 using static Kit;
@@ -9,6 +10,7 @@ using static Kit;
 public static class MenuScene
 {
     public const float Time = 0.3f;
+    const string BlankPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII="; // 1x1, transparent
 
     public static void Build()
     {
@@ -32,13 +34,12 @@ public static class MenuScene
         Click(preview, preview.C<PreviewButtonBehavior>(), "OnpreviewButton");
         var ui = Go(root, "UI Manager", typeof(UIWidget), typeof(Animation));
         header.transform.SetParent(ui.transform, false);
-        // The menu clips: the list gives way to the open page's header and options; their end
-        // events (OnPageShown / OnPageHidden) have no code caller.
+        // The menu clips: the list gives way to the open page's header and options (an empty My
+        // Images page: the header only, its first photo brings the options in); their end events
+        // (OnPageShown / OnPageHidden) have no code caller.
         const string packages = "Package List", head = "Page Header", opts = "Image Options", prev = "Preview Options", mine = "My Images Panel";
-        foreach (var show in new[] { "ShowcaseShow", "ShowcaseShowMyImages" })
-        {
-            Fade(ui, show, Time, "OnPageShown", packages, 0, head, 1, opts, 1);
-        }
+        Fade(ui, "ShowcaseShow", Time, "OnPageShown", packages, 0, head, 1, opts, 1);
+        Fade(ui, "ShowcaseShowMyImages", Time, "OnPageShown", packages, 0, head, 1);
         foreach (var hide in new[] { "ShowcaseHide", "ShowcaseHideWithoutButtons", "ShowcaseHideMyImages" })
         {
             Fade(ui, hide, Time, "OnPageHidden", packages, 1, head, 0, opts, 0, mine, 0);
@@ -49,7 +50,7 @@ public static class MenuScene
         Fade(ui, "HideImageOptionsPanel", Time, null, opts, 0);
         Fade(ui, "ShowGalleryButtons", Time, null, mine, 1);
         Fade(ui, "HideGalleryButtons", Time, null, mine, 0);
-        Fade(ui, "ShowButtonsPanel", Time, null, mine, 1);
+        Fade(ui, "ShowButtonsPanel", Time, null, opts, 1);
 
         // The package list: special tiles (My Images, Started, Completed), sections, placeholders.
         var list = Go(ui, "Package List", typeof(UIWidget), typeof(UIScrollView));
@@ -61,6 +62,14 @@ public static class MenuScene
         var regularItems = Go(regular, "Regular Items", typeof(UIWidget), typeof(UIGrid));
         var lastPoint = Go(all, "Last Scroll Point", typeof(UIWidget));
         var pages = Go(ui, "Pages", typeof(UIWidget), typeof(RectTransformChanger));
+        // The Started and Completed tiles read their covers from the data folder (PictureSet.CoverPath),
+        // where nothing downloads one: blank placeholders stand there.
+        foreach (var alias in new[] { "Started", "Completed" })
+        {
+            string cover = new DLC.PictureSet { Alias = alias }.CoverPath;
+            Directory.CreateDirectory(Path.GetDirectoryName(cover));
+            File.WriteAllBytes(cover, Convert.FromBase64String(BlankPng));
+        }
 
         // The picture's options (game buttons, modes, sharing).
         var favorite = Go(header, "Favorite", typeof(UI2DSprite), typeof(UIButton), typeof(UIToggle), typeof(BoxCollider), typeof(AddFavoriteButtonBehavior));
@@ -212,7 +221,9 @@ public static class MenuScene
     static void ResourcePrefabs(GameObject prefabs)
     {
         EngineHost.RegisterResource("Prefabs/SectionPrefab", SectionPrefab(prefabs, "SectionPrefab"));
-        EngineHost.RegisterResource("Prefabs/BannerSectionPrefab", SectionPrefab(prefabs, "BannerSectionPrefab"));
+        var bannerSection = SectionPrefab(prefabs, "BannerSectionPrefab");
+        bannerSection.C<SectionBehaviour>().ContentType = DLC.StoreSectionContentType.BANNER;
+        EngineHost.RegisterResource("Prefabs/BannerSectionPrefab", bannerSection);
         EngineHost.RegisterResource("Prefabs/BannerPrefab", BannerPrefab(prefabs, "BannerPrefab"));
         EngineHost.RegisterResource("Textures/UI/locked_image_small", Blank("locked_image_small"));
 

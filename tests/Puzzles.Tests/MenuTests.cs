@@ -84,12 +84,13 @@ public class MenuTests
         Assert.True(Game.Find(Tile("classics") + "/Love").activeSelf);
         EngineHost.PressKey(KeyCode.Escape);
         Assert.True(Game.RunUntil(() => UIManager.Instance.PackageCanBeChanged, 5), "the page closes");
+        Assert.True(Game.Find(Sections + "offers").activeSelf); // with no filter on, the banner section shows
 
         Game.Click(Ui + "UI controlls/Favorite Filter");
         Assert.True(Game.Find(Tile("classics")).activeSelf);
         Assert.False(Game.Find(Tile("nature")).activeSelf);
         Assert.False(Game.Find(Sections + "premium").activeSelf);
-        Assert.False(Game.Find(Sections + "offers").activeSelf);
+        Assert.False(Game.Find(Sections + "offers").activeSelf); // under a filter only with ShowInFilter, which a nameless section leaves unset
     }
 
     [Fact]
@@ -100,6 +101,18 @@ public class MenuTests
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == "Sorry, you have not added any package to your favorite ones");
         Assert.False(C<UIToggle>(Ui + "UI controlls/Favorite Filter").value);
         Assert.True(Game.Find(Tile("oldtown")).activeSelf);
+    }
+
+    [Fact]
+    public void AnEmptyMyImagesPageHasNoGameButtonsUntilTheFirstPhoto()
+    {
+        Game.StartMenu();
+        com.gallery.myimagesgallery.MyImagesGallery.Picture = Directory.GetFiles(Game.DataDir, "*.png", SearchOption.AllDirectories)[0]; // any picture stands for the photo
+        Game.Click(Ui + "Package List/All Packages/Special Packages/Special Items/Package MyImages");
+        Assert.True(Game.RunUntil(() => C<UIWidget>(Ui + "Page Header").alpha == 1 && C<UIWidget>(Ui + "My Images Panel").alpha == 1, 5), "the page opens");
+        Assert.Equal(0, C<UIWidget>(Ui + "Image Options").alpha);
+        Game.Click(Ui + "My Images Panel/Gallery");
+        Assert.True(Game.RunUntil(() => C<UIWidget>(Ui + "Image Options").alpha == 1, 5), "the first photo brings the game buttons in");
     }
 
     [Fact]

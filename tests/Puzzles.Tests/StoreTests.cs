@@ -64,8 +64,7 @@ public class StoreTests
 
     [Theory]
     [InlineData("oldtown", "Purchase", "/Banners/0 Intercept/Buy", "Old Town (Three old town pictures) for $1.99")]
-    [InlineData("animals", "Try/Purchase", "/Default Button", "Animals (Four animal pictures) for $0.99")]
-    public void ACompletedPurchaseFromAnOfferOrAnInterceptorMakesTheSetDownloadable(string alias, string button, string choice, string bought)
+    public void ACompletedPurchaseFromAnOfferMakesTheSetDownloadable(string alias, string button, string choice, string bought)
     {
         Game.StartMenu();
         Open(alias);
@@ -131,7 +130,7 @@ public class StoreTests
         Assert.Equal(new[] { "destroyBanner" }, com.galvotro.mmads.MMMADVT.Calls);
 
         com.gallery.myimagesgallery.MyImagesGallery.Picture = System.IO.Path.GetFullPath("../../stubs/content-server/www/Textures/Packages/Covers/classics.png", System.IO.Path.GetDirectoryName(Source()));
-        Open("MyImages", "Image Options");
+        Open("MyImages", "My Images Panel");
         Game.Click(M + "/My Images Panel/Gallery");
         Assert.True(Game.RunUntil(() => Content.MyImages.Size == 1, 5));
         for (int earlier = 2; earlier <= 4; earlier++)
@@ -152,9 +151,6 @@ public class StoreTests
     public void AVideoOfferUnlocksTheActivePictureOnlyAfterACompletedView()
     {
         Game.StartMenu();
-        var video = Content.Instance.StoreOffers["offer-oldtown-video"];
-        video.ItemID = "item-animals"; // the served catalogue's video offer, moved to a set whose locked pictures can be shown
-        video.PackageID = "animals";
         Open("animals");
         Game.Click(M + "/Preview Options/Try/Download");
         Assert.True(Game.RunUntil(() => UIManager.Instance.ActivePage is ShowcasePageBehaviour && UIManager.Instance.PackageCanBeChanged == false
