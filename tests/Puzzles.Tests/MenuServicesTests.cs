@@ -103,14 +103,14 @@ public class MenuServicesTests
         Start();
         Open(Sections + "StoreSection premium/Items/Package oldtown");
         Game.Click(UI + "Preview Options/Purchase");
-        Assert.True(Game.RunUntil(() => BackButtonHelper.CurrentState == State.CLOSE_INTERCEPTOR_PANEL), "offers panel");
+        Assert.True(Game.RunUntil(() => BackButtonHelper.CurrentState == State.CLOSE_INTERCEPTOR_PANEL), "interceptor panel");
         Back();
         Assert.True(Game.RunUntil(() => One<InterceptorBehaviour>() == null), "panel closed");
         Assert.Equal(State.EXIT_FROM_PACKAGE, BackButtonHelper.CurrentState);
 
         Game.Click(UI + "Preview Options/Purchase");
-        Assert.True(Game.RunUntil(() => One<OfferBehaviour>() != null));
-        UICamera.Click(Object.FindObjectsOfType<OfferBehaviour>().SelectMany(o => o.GetComponentsInChildren<UIButton>()).First(b => b.name == "Buy" && b.gameObject.activeInHierarchy).gameObject);
+        Assert.True(Game.RunUntil(() => One<InterceptorBehaviour>() != null));
+        Game.Click(UI + "UI controlls/InterceptContainer(Clone)/Default Button");
         Assert.True(Game.RunUntil(() => BackButtonHelper.CurrentState == State.ClOSE_DIALOGBOX && One<PurchaseConfirmationDialog>() != null));
         Back();
         Assert.True(Game.RunUntil(() => One<DialogBoxMorph>() == null), "dialog closed");

@@ -43,7 +43,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void BuyingAPackageOpensItsOfferAndTheUnpaidStoreCancels()
+    public void BuyingAPackageOpensItsInterceptorPanelAndTheUnpaidStoreCancels()
     {
         Game.StartMenu();
         Assert.Equal("$1.99", Game.Find(Tile("oldtown") + "/Status/Cost").GetComponent<UILabel>().text);
@@ -53,7 +53,7 @@ public class StoreTests
         Game.Click(M + "/Preview Options/Purchase");
         Assert.False(purchase.isEnabled);
         Assert.Null(DialogText());
-        Game.Click(Interceptor + "/Banners/0 Intercept/Buy");
+        Game.Click(Interceptor + "/Default Button");
         Assert.Equal("You are going to buy Old Town (Three old town pictures) for $1.99", DialogText());
         Answer("Yes");
 
@@ -63,7 +63,7 @@ public class StoreTests
     }
 
     [Theory]
-    [InlineData("oldtown", "Purchase", "/Banners/0 Intercept/Buy", "Old Town (Three old town pictures) for $1.99")]
+    [InlineData("animals", "Try/Purchase", "/Banners/0 Intercept/Buy", "Animals (Four animal pictures) for $0.99")]
     public void ACompletedPurchaseFromAnOfferMakesTheSetDownloadable(string alias, string button, string choice, string bought)
     {
         Game.StartMenu();
@@ -161,7 +161,7 @@ public class StoreTests
         for (int view = 0; view < 2; view++)
         {
             Game.Click(M + "/Image Options/Game Buttons/Unlock");
-            Game.Click(Interceptor + "/Banners/0 Intercept/Unlock");
+            Game.Click(Interceptor + "/Banners/1 Intercept/Unlock");
             if (view == 0)
             {
                 Assert.True(Game.RunUntil(() => DialogText() != null, 10));
