@@ -10,15 +10,11 @@ public static class Vungle
 {
 	public static event Action<AdFinishedEventArgs> onAdFinishedEvent;
 
-	public static string AppId { get; private set; }
-	public static int InitCount { get; private set; }
 	public static int PlayCount { get; private set; }
 	private static bool adAvailable;
 
 	public static void init(string androidAppId, string iosAppId, string windowsAppId)
 	{
-		AppId = androidAppId;
-		InitCount++;
 		UnityEngine.Debug.Log("Vungle init " + androidAppId + " " + iosAppId + " " + windowsAppId);
 	}
 
