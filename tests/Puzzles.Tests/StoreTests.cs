@@ -62,23 +62,22 @@ public class StoreTests
         Assert.Equal("NOT_PAID", TileStatus("oldtown"));
     }
 
-    [Theory]
-    [InlineData("animals", "Try/Purchase", "/Banners/0 Intercept/Buy", "Animals (Four animal pictures) for $0.99")]
-    public void ACompletedPurchaseFromAnOfferMakesTheSetDownloadable(string alias, string button, string choice, string bought)
+    [Fact]
+    public void ACompletedPurchaseFromAnOfferMakesTheSetDownloadable()
     {
         Game.StartMenu();
-        Open(alias);
-        Game.Click(M + "/Preview Options/" + button);
-        Game.Click(Interceptor + choice);
-        Assert.Equal("You are going to buy " + bought, DialogText());
+        Open("animals");
+        Game.Click(M + "/Preview Options/Try/Purchase");
+        Game.Click(Interceptor + "/Banners/0 Intercept/Buy");
+        Assert.Equal("You are going to buy Animals (Four animal pictures) for $0.99", DialogText());
 
         SoomlaStore.TestCompleteNextPurchase = true;
         Answer("Yes");
 
-        var set = Content.GetPictureSet(alias);
+        var set = Content.GetPictureSet("animals");
         Assert.False(set.CouldBePurchased);
         Assert.Equal(PictureSetStatus.NOT_DOWNLOADED, set.Status);
-        Assert.Equal("NOT_DOWNLOADED", TileStatus(alias));
+        Assert.Equal("NOT_DOWNLOADED", TileStatus("animals"));
     }
 
     [Theory]
