@@ -70,7 +70,9 @@ public static class Program
                 string[] parts = rest.Split(' ');
                 float dx = float.Parse(parts[parts.Length - 2], CultureInfo.InvariantCulture);
                 float dy = float.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture);
-                UICamera.Drag(Find(string.Join(" ", parts, 0, parts.Length - 2)), new Vector2(dx, dy));
+                var dragged = Find(string.Join(" ", parts, 0, parts.Length - 2));
+                EngineHost.SetMouse(Camera.main.WorldToScreenPoint(dragged.transform.position), false); // a touch starts on what it drags
+                UICamera.Drag(dragged, new Vector2(dx, dy));
                 break;
             case "back":
                 EngineHost.PressKey(KeyCode.Escape);

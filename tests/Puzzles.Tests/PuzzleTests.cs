@@ -214,9 +214,11 @@ public class PuzzleTests
             Vector2 from = Camera.main.WorldToScreenPoint(piece.getTransform().position);
             Gesture(piece, from, (tray - from) / 1.125f);
         }
-        var loose = NextInTray();
-        Drop(loose, new Vector2(0, 0));
-        OverTheTray(loose);
+        Program.Execute("drag " + Page + "Toolbar Holder/Scroll Mask/Scroller/Pieces/#0 0 370"); // the host's drag, from the piece
+        Assert.True(Game.RunUntil(() => Pieces.Count(p => p.onField && !p.isTweenToSnapPosition) == 1, 5), "on the field");
+        var loose = Pieces.Single(p => p.onField);
+        Program.Execute("drag " + Page + "Board/Field/#0 0 -320");
+        Assert.True(Game.RunUntil(() => !loose.onField, 5), "back in the tray");
         Assert.Equal(Puzzle.Instance.containerScroller, loose.getTransform().parent);
         Assert.Equal(1, PuzzleState.Load(Path.Combine(Saves, "classics_0_0.save_v2")).pieces[loose.getID()].container);
 
