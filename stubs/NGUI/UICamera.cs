@@ -44,18 +44,15 @@ public class UICamera : MonoBehaviour
 		return col == null || col.enabled;
 	}
 
-	/// Of the enabled box colliders that hold the screen point (through the main camera), the one with
-	/// the highest widget depth; the dragged object is left out (NGUI's drag-and-drop item turns its
-	/// collider off while dragged).
+	/// Of the box colliders under the screen point (EngineHost.CollidersAt), the one with the highest widget
+	/// depth; the dragged object is left out (NGUI's drag-and-drop item turns its collider off while dragged).
 	static GameObject Raycast(Vector2 pos, GameObject dragged)
 	{
-		Vector3 p = Camera.main.ScreenToWorldPoint(pos);
 		GameObject hit = null;
 		int hitDepth = int.MinValue;
-		foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+		foreach (BoxCollider box in EngineHost.CollidersAt(pos))
 		{
-			Vector3 local = box.transform.InverseTransformPoint(p) - box.center;
-			if (!box.enabled || box.gameObject == dragged || Mathf.Abs(local.x) > box.size.x / 2 || Mathf.Abs(local.y) > box.size.y / 2) continue;
+			if (box.gameObject == dragged) continue;
 			UIWidget w = box.GetComponent<UIWidget>();
 			int depth = w != null ? w.depth : 0;
 			if (depth > hitDepth) { hit = box.gameObject; hitDepth = depth; }
@@ -94,12 +91,14 @@ public class UICamera : MonoBehaviour
 		currentTouch = null;
 	}
 
-	/// A press on the object, a drag by delta screen pixels in the given number of moves, one frame each (the mouse follows), and a release.
+	/// A press on the object, a drag by delta screen pixels in the given number of moves, one frame each (the mouse follows), and a release, a frame each.
 	static public void Drag(GameObject go, Vector2 delta, int steps = 5)
 	{
 		if (!Accepts(go)) return;
 		if (steps < 1) steps = 1;
 		MouseOrTouch t = Begin(go);
+		EngineHost.SetMouse(new Vector3(t.pos.x, t.pos.y, 0f), true);
+		EngineHost.Step(); // the frame the pointer goes down
 		Vector2 step = delta / steps;
 		for (int i = 0; i < steps; ++i)
 		{
@@ -127,6 +126,7 @@ public class UICamera : MonoBehaviour
 		if (hoveredObject != null) Notify(hoveredObject, "OnDrop", go);
 		End(go, t);
 		EngineHost.SetMouse(new Vector3(t.pos.x, t.pos.y, 0f), false);
+		EngineHost.Step(); // the frame it comes up
 	}
 }
 

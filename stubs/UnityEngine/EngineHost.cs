@@ -54,6 +54,37 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj, float delay) => destroys.Add((obj, Time.time + delay));
 
+        /// <summary>No physics: the enabled box colliders on active objects that hold a screen point seen
+        /// through the main camera, nearest the camera first.</summary>
+        public static IEnumerable<BoxCollider> CollidersAt(Vector2 screen)
+        {
+            var camera = Camera.main;
+            Vector3 p = camera.ScreenToWorldPoint(screen);
+            return Object.FindObjectsOfType<BoxCollider>().Where(box =>
+            {
+                Vector3 local = box.transform.InverseTransformPoint(p) - box.center;
+                return box.enabled && Mathf.Abs(local.x) <= box.size.x / 2 && Mathf.Abs(local.y) <= box.size.y / 2;
+            }).OrderBy(box => camera.WorldToScreenPoint(box.bounds.center).z);
+        }
+
+        // OnMouseDown goes to the object under the pressed pointer, OnMouseDrag to it while the button
+        // is held, and OnMouseUp when it is released.
+        static GameObject mouseTarget;
+        static void SendMouseEvents()
+        {
+            if (Input.GetMouseButtonDown(0) && Camera.main != null)
+            {
+                mouseTarget = CollidersAt(Input.mousePosition).FirstOrDefault()?.gameObject;
+                mouseTarget?.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            }
+            else if (mouseTarget != null)
+            {
+                var target = mouseTarget;
+                if (!Input.GetMouseButton(0)) mouseTarget = null;
+                target.SendMessage(mouseTarget != null ? "OnMouseDrag" : "OnMouseUp", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
         public static void PressKey(KeyCode key) => Input.pendingKeys.Add(key);
         public static void SetMouse(Vector3 position, bool pressed) { Input.mousePosition = position; Input.pendingMouse = pressed; }
 
@@ -71,7 +102,7 @@ namespace UnityEngine
                 if (b.started && !b.destroyed && b.isActiveAndEnabled && Messages.Has(b, method)) Lifecycle.Invoke(b, method);
         }
 
-        // One frame: Start for new scripts, FixedUpdate, Update, coroutines and Invoke, LateUpdate, end of frame,
+        // One frame: Start for new scripts, FixedUpdate, the mouse events, Update, coroutines and Invoke, LateUpdate, end of frame,
         // then the deferred destroys and the level load asked for during the frame.
         public static void Step(float dt = 1 / 30f)
         {
@@ -86,6 +117,7 @@ namespace UnityEngine
             }
             CallAll("FixedUpdate");
             Coroutines.Tick(Coroutine.Phase.Fixed);
+            SendMouseEvents();
             CallAll("Update");
             Coroutines.Tick(Coroutine.Phase.Update);
             Coroutines.TickInvokes();
@@ -135,6 +167,7 @@ namespace UnityEngine
             resources.Clear();
             destroys.Clear();
             pendingLevel = -1;
+            mouseTarget = null;
             Coroutines.Reset();
             Time.Reset();
             Input.Reset();

@@ -43,6 +43,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
+        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
     }
 
     public struct Resolution
