@@ -18,6 +18,7 @@ public static class MenuScene
 
         var services = Scenes.Services();
         var startUp = Go(null, "Start Up", typeof(StartUp), typeof(VideoRewardedUpdater));
+        var events = Go(null, "EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(PhysicalDragThreshold));
 
         var root = Go(null, "UI Root", typeof(UIRoot));
         var camera = Go(root, "Camera", typeof(Camera), typeof(UICamera));
@@ -138,6 +139,7 @@ public static class MenuScene
         var controls = Go(ui, "UI controlls", typeof(UIWidget));
         var settingsButton = Go(controls, "Settings Button", typeof(UI2DSprite), typeof(SettingsWindowControlBehaviour));
         Click(settingsButton, settingsButton.C<SettingsWindowControlBehaviour>(), "SettingsWindowToggleState");
+        Go(controls, "Heart", typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(WoobleGameObject)); // swings at start and on a click
         var musicButton = Go(controls, "Music Button", typeof(UI2DSprite), typeof(MenuMusicPlayerNGUI));
         var menuMusic = musicButton.C<MenuMusicPlayerNGUI>();
         Click(musicButton, menuMusic, "EnableMusicPlayer");
@@ -201,6 +203,7 @@ public static class MenuScene
             service.SetActive(true);
         }
         startUp.SetActive(true);
+        events.SetActive(true);
         root.SetActive(true);
     }
 

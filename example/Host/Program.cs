@@ -161,12 +161,13 @@ public static class Program
         }
     }
 
-    /// <summary>An object's state: active, components, labels, alpha, toggle / slider values.</summary>
+    /// <summary>An object's state: active, place, components, labels, alpha, toggle / slider values, drag threshold.</summary>
     public static string Show(GameObject go)
     {
         var builder = new StringBuilder();
         builder.Append(go.name).Append(go.activeInHierarchy ? " active" : go.activeSelf ? " active (parent inactive)" : " inactive");
-        builder.Append(" parent=").Append(go.transform.parent == null ? "none" : go.transform.parent.name).Append(" position=").Append(go.transform.position);
+        builder.Append(" parent=").Append(go.transform.parent == null ? "none" : go.transform.parent.name).Append(" position=").Append(go.transform.position)
+            .Append(" rotation=").Append(go.transform.rotation.eulerAngles);
         foreach (var component in go.GetComponents<Component>())
         {
             builder.Append("\n  ").Append(component.GetType().Name);
@@ -193,6 +194,9 @@ public static class Program
                     break;
                 case UISlider slider:
                     builder.Append(" value=").Append(slider.value);
+                    break;
+                case UnityEngine.EventSystems.EventSystem events:
+                    builder.Append(" pixelDragThreshold=").Append(events.pixelDragThreshold);
                     break;
                 case PackageStatusBehaviour status:
                     builder.Append(" status=").Append(status.packageStatus);

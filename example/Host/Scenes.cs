@@ -36,7 +36,7 @@ public static class Scenes
         var ads = Kit.Go(null, "Nice ADVT", typeof(NiceADVT));
         var back = Kit.Go(null, "Back Button Helper", typeof(BackButtonHelper));
         var features = Kit.Go(null, "Feature Manager", typeof(FeatureManager));
-        Kit.Set(features.GetComponent<FeatureManager>(), "adMobStorage", ads, "vungleStorage", vungle, "oneSignalStorage", push);
+        Kit.Set(features.GetComponent<FeatureManager>(), "adMobStorage", ads, "vungleStorage", vungle, "oneSignalStorage", push, "showHeart", true);
         var all = new[] { loading, music, push, vungle, ads, back, features };
         loading.GetComponent<UIWidget>().alpha = 0;
         loading.GetComponent<AnimatedAlpha>().alpha = 0;

@@ -200,4 +200,17 @@ public class MenuTests
             Assert.Equal(status == PictureStatusState.COMPLETED, GameState.isStartedNewGame);
         }
     }
+
+    [Fact]
+    public void TheHeartSwingsAtStartSettlesUprightAndSwingsAgainOnAClick()
+    {
+        Game.Fresh();
+        Application.LoadLevel(Scenes.Loader);
+        Assert.True(Game.RunUntil(() => UnityEngine.Object.FindObjectOfType<WoobleGameObject>()?.transform.rotation.eulerAngles.z > 0, 1), "swinging");
+        var heart = Game.Find(Ui + "UI controlls/Heart").transform;
+        Assert.True(Game.RunUntil(() => heart.rotation.eulerAngles.z == 0, 10), "upright");
+        Game.Click(Ui + "UI controlls/Heart");
+        Assert.True(Game.RunUntil(() => heart.rotation.eulerAngles.z != 0, 1), "swinging again");
+        Assert.Equal(31, UnityEngine.Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>().pixelDragThreshold);
+    }
 }
