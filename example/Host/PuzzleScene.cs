@@ -18,6 +18,7 @@ public static class PuzzleScene
         camera.tag = "MainCamera";
         camera.C<Camera>().orthographicSize = 1; // the UI camera: the root's 2/height scale fills it, one unit per half screen
 
+        var events = Go(null, "EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(PhysicalDragThreshold));
         var page = Go(root, "Assemble Page", typeof(UIWidget), typeof(AssemblePageUIManager));
         var assemble = page.C<AssemblePageUIManager>();
         var board = Go(page, "Board", typeof(UIWidget));
@@ -56,6 +57,33 @@ public static class PuzzleScene
         Set(filterButton.C<ButtonFilterBehaviour>(), "uiManager", page);
         var seePicture = Go(buttons, "See Picture", typeof(UI2DSprite), typeof(ButtonCompleteBehavior));
         Click(seePicture, seePicture.C<ButtonCompleteBehavior>(), "ChangeStatePicture");
+
+        // The preview window (the whole picture, shown at start): the toolbar's Preview button shows and
+        // hides it; it is dragged by the pointer and its tab kept on the screen. It stands in front of the
+        // pieces, so a press on it reaches it first.
+        var window = Go(page, "Preview Window", typeof(RectTransform), typeof(UIWidget), typeof(BoxCollider), typeof(SizePreviewWindow), typeof(ShowPreview), typeof(DragPreview));
+        window.C<UIWidget>().autoResizeBoxCollider = true;
+        window.C<UIWidget>().depth = 10;
+        Size(window.C<UIWidget>(), 240, 180);
+        window.C<RectTransform>().sizeDelta = new Vector2(240, 180);
+        window.transform.localPosition = new Vector3(400, 180, -1);
+        var tab = Go(window, "Tab", typeof(RectTransform));
+        tab.C<RectTransform>().sizeDelta = new Vector2(240, 30);
+        tab.transform.localPosition = new Vector3(0, 75, 0);
+        var previewImage = Size(Go(window, "Preview Image", typeof(UITexture)).C<UITexture>(), 200, 140);
+        previewImage.transform.localPosition = new Vector3(0, -15, 0);
+        var screen = Go(root, "Screen", typeof(RectTransform)).C<RectTransform>();
+        screen.sizeDelta = new Vector2(600f * Screen.width / Screen.height, 600); // PuzzleScreenHelper's 600-high screen
+        var preview = window.C<ShowPreview>();
+        var previewButton = Go(buttons, "Preview", typeof(UI2DSprite));
+        preview.toggler = Toggle(previewButton);
+        preview.SizePrevWin = Set(window.C<SizePreviewWindow>(), "previewImage", previewImage);
+        Click(previewButton, preview, "ChangeStatePreview");
+        Click(Go(tab, "Close", typeof(UI2DSprite)), preview, "CloseButtonPreview");
+        var drag = window.C<DragPreview>();
+        drag.WindowDrag = window.C<RectTransform>();
+        drag.Interect = tab.C<RectTransform>();
+        drag.Parent = screen;
 
         var switcher = Go(toolbar, "Toolbar Switcher", typeof(UI2DSprite), typeof(TweenPosition), typeof(ButtonToolbarStateSwitcherBehaviour));
         switcher.C<TweenPosition>().enabled = false;
@@ -107,6 +135,7 @@ public static class PuzzleScene
         {
             service.SetActive(true);
         }
+        events.SetActive(true);
         root.SetActive(true);
     }
 

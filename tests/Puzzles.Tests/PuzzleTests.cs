@@ -230,4 +230,34 @@ public class PuzzleTests
         OverTheTray(pair.getGroup().getMemberPieces().OrderBy(p => p.getCoordinates().y).First()); // the lowest: the pointer below it is on no other
         Assert.All(pair.getGroup().getMemberPieces(), p => Assert.Equal(Puzzle.Instance.containerField, p.getTransform().parent));
     }
+
+    [Fact]
+    public void ThePreviewWindowTogglesWithThePictureFollowsThePointerAndBringsItsTabBackToTheScreen()
+    {
+        Play();
+        const string Window = Page + "Preview Window";
+        var widget = Game.Find(Window).GetComponent<UIWidget>();
+        var image = Game.Find(Window + "/Preview Image").GetComponent<UITexture>();
+        Assert.Equal(1f, widget.alpha);
+        Game.Click(Buttons + "Preview");
+        Assert.Equal(0f, widget.alpha);
+        Game.Click(Buttons + "Preview");
+        Assert.Equal(1f, widget.alpha);
+        Assert.True(Game.Find(Buttons + "Preview").GetComponent<UIToggle>().value);
+        var picture = Game.Find(Page + "Board/HintImage").GetComponent<BackgroundHint>().GetTexture();
+        Assert.Same(picture, image.mainTexture);
+        Assert.Equal(Mathf.RoundToInt(image.height * (float)picture.width / picture.height), image.width);
+
+        Vector3 start = widget.transform.position;
+        Program.Execute("drag " + Window + " -90 -45");
+        Vector3 moved = Camera.main.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(start) + new Vector3(-90, -45));
+        Assert.Equal(moved.x, widget.transform.position.x, 4);
+        Assert.Equal(moved.y, widget.transform.position.y, 4);
+        Program.Execute("drag " + Window + " -2000 0"); // the tab wholly off the left edge: back to the edge
+        Vector3[] tab = new Vector3[4], screen = new Vector3[4];
+        Game.Find(Window + "/Tab").GetComponent<RectTransform>().GetWorldCorners(tab);
+        Game.Find("UI Root/Screen").GetComponent<RectTransform>().GetWorldCorners(screen);
+        Assert.Equal(screen[0].x, tab[2].x, 4);
+        Assert.Equal(31, Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>().pixelDragThreshold);
+    }
 }
