@@ -59,11 +59,10 @@ public static class PuzzleScene
         Click(seePicture, seePicture.C<ButtonCompleteBehavior>(), "ChangeStatePicture");
 
         // The preview window (the whole picture, shown at start): the toolbar's Preview button shows and
-        // hides it; it is dragged by the pointer and its tab kept on the screen. It stands in front of the
-        // pieces, so a press on it reaches it first.
+        // hides it; it follows the pointer, and its tab, dragged off the screen, comes back to the edge.
+        // It stands in front of the pieces, so a press on it reaches it first.
         var window = Go(page, "Preview Window", typeof(RectTransform), typeof(UIWidget), typeof(BoxCollider), typeof(SizePreviewWindow), typeof(ShowPreview), typeof(DragPreview));
         window.C<UIWidget>().autoResizeBoxCollider = true;
-        window.C<UIWidget>().depth = 10;
         Size(window.C<UIWidget>(), 240, 180);
         window.C<RectTransform>().sizeDelta = new Vector2(240, 180);
         window.transform.localPosition = new Vector3(400, 180, -1);
