@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using DLC;
+using DLC.Downloader;
 using UnityEngine;
 using Xunit;
 
@@ -102,6 +103,32 @@ public class CatalogueTests
             File.Copy(Path.Combine(Served, "Textures/Packages/nature.zip"), Path.Combine(dir, "Textures/Packages/nature.zip"));
             EngineHost.Step(61f);
             Assert.True(Game.RunUntil(() => nature.Status == PictureSetStatus.AVAILABLE), "retried after a minute");
+        });
+    }
+
+    [Fact]
+    public void AfterTheLastFailedTryOrAFailedUnpackTheSetCanBeDownloadedAgain()
+    {
+        Game.StartMenu();
+        var nature = Content.GetPictureSet("nature");
+        WithServer(File.ReadAllText(Path.Combine(Served, ListName)), dir =>
+        {
+            UIManager.Instance.DownloadRequired("nature");
+            for (int i = 0; i < 8 && nature.Status == PictureSetStatus.DOWNLOADING; i++)
+            {
+                EngineHost.Step(61f); // a failed try is scheduled again after a minute
+                EngineHost.Step();
+                Game.RunUntil(() => MonoDownloader.Instance.ActiveSlots == 0, 5);
+            }
+            Assert.True(Game.RunUntil(() => nature.Status == PictureSetStatus.NOT_DOWNLOADED, 5), "six tries failed: " + nature.Status);
+
+            File.WriteAllText(Path.Combine(dir, "Textures/Packages/nature.zip"), "not a zip");
+            UIManager.Instance.DownloadRequired("nature");
+            Assert.True(Game.RunUntil(() => nature.Status == PictureSetStatus.NOT_DOWNLOADED && MonoDownloader.Instance.ActiveSlots == 0, 5), "unpack failed: " + nature.Status);
+
+            File.Copy(Path.Combine(Served, "Textures/Packages/nature.zip"), Path.Combine(dir, "Textures/Packages/nature.zip"), true);
+            UIManager.Instance.DownloadRequired("nature");
+            Assert.True(Game.RunUntil(() => nature.Status == PictureSetStatus.AVAILABLE), "downloaded again");
         });
     }
 

@@ -91,9 +91,10 @@ namespace DLC
             if ( File.Exists(path) )
             {
                 System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Content));
-                Stream inputStream = new FileStream(path, FileMode.Open);
-                Content.Instance = serializer.Deserialize(inputStream) as Content;
-                inputStream.Close();
+                using (Stream inputStream = new FileStream(path, FileMode.Open))
+                {
+                    Content.Instance = serializer.Deserialize(inputStream) as Content;
+                }
             }
             else
             {
@@ -294,12 +295,17 @@ namespace DLC
 
             var pictureSet = Content.GetPictureSet(alias);
 
-            if (pictureSet != null)
+            if (pictureSet != null && task.IsSuccesfull)
             {
                 pictureSet.Status = PictureSetStatus.NOT_UNPACKED;
                 Save();
                 UIManager.NeedShowLoadingScreenImeediatly(alias);
                 unpackArchive(pictureSet);
+            }
+            else if (pictureSet != null)
+            {
+                // Every attempt failed, so there is nothing to unpack.
+                UnZipCompleted(false, alias);
             }
         }
 
@@ -322,11 +328,12 @@ namespace DLC
 
             if (pictureSet != null)
             {
-                pictureSet.Status = PictureSetStatus.AVAILABLE;
+                // A set that could not be unpacked can be downloaded again.
+                pictureSet.Status = isCompleted ? PictureSetStatus.AVAILABLE : PictureSetStatus.NOT_DOWNLOADED;
 
                 var e = new ContentLoaderEvent();
                 e.Alias = alias;
-                e.Status = PictureSetStatus.AVAILABLE;
+                e.Status = pictureSet.Status;
                 if (UIManager.Instance != null)
                 {
                     UIManager.Instance.ArchiveProcessed(e);

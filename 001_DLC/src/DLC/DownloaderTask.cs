@@ -132,6 +132,11 @@ namespace DLC
 		public void Start()
 		{
 			_currentAttempt++;
+			// A retry lets go of the failed attempt's download first.
+			if (_www != null)
+			{
+				_www.Dispose();
+			}
 			_www = new WWW(_from);
 		}
 

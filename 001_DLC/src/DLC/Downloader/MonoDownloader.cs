@@ -173,7 +173,7 @@ namespace DLC.Downloader
 
         public bool HasTask(string key)
         {
-            return _active.ContainsKey(key) || _scheduled.ContainsKey(key) || _completed.Contains(key);
+            return _active.ContainsKey(key) || _scheduled.ContainsKey(key) || _completed.Contains(key) || _failed.ContainsKey(key);
         }
     }
 }
