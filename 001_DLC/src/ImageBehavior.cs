@@ -133,6 +133,7 @@ public class ImageBehavior : MonoBehaviour
         // The same texture is kept in CashedTexture so DeleteTexture can destroy it later.
         CashedTexture = _image.mainTexture = www.textureNonReadable;
         _image.color = _imageColor;
+        www.Dispose();
 
         isTextureLoading = false;
         LoadingText.enabled = false;

@@ -134,5 +134,6 @@ public class LocalTextureLoader : MonoBehaviour
                 RequestTexture(request);
             }
         }
+        www.Dispose();
     }
 }

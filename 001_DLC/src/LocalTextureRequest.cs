@@ -25,6 +25,7 @@ public class LocalTextureRequest
 
     public LocalTextureRequest(IHaveTexture author, string path, Component victim, bool hidden, Color32 color):this(author, path, victim)
     {
+        _color = color;
         // Hidden targets are made transparent until the texture arrives; non-UITexture targets are
         // skipped by the empty catch.
         if (hidden)
@@ -74,13 +75,13 @@ public class LocalTextureRequest
 
     /// <summary>
     /// Writes to the local copy only when the texture was fetched from the web because no local
-    /// file existed; the first path segment is created as a folder.
+    /// file existed; the copy's folder is created first.
     /// </summary>
     public void saveImageToLocal(byte[] bytes)
     {
         if (FileUtils.IsURL(PrefixedPath) && needSaveTexture)
         {
-            string path = FileUtils.CombinePath(DLC.Location.Local, _path.Split('/')[0]);
+            string path = System.IO.Path.GetDirectoryName(LocalPath);
 
             if (!Directory.Exists(path))
             {

@@ -46,6 +46,8 @@ public class MenuTests
                 Assert.True(Game.RunUntil(() => C<UITexture>(Tile(alias) + "/Cover").mainTexture?.name == alias + ".png", 5), alias + " cover shown");
             }
             Assert.True(Game.RunUntil(() => C<UITexture>(Tile("nature") + "/Ribbon").mainTexture?.name == "new.png", 5), "ribbon shown");
+            Assert.Equal("RGBA(255, 153, 0, 255)", ((Color32)C<UITexture>(Tile("nature") + "/Ribbon").color).ToString()); // in its own colour
+            Assert.True(File.Exists(Path.Combine(Game.DataDir, "Textures/Ribbons/new.png")), "kept on the device");
             Game.RunUntil(() => false, 1);
         }
         finally
