@@ -62,16 +62,15 @@ public class MusicPlayer : MonoBehaviour
 
     private void PlayDefaultMusic()
     {
-        // Falls back to the bundled streaming-assets track when no tracks are listed or
-        // CurrentSong is out of range.
-        if (_player.Count > 0 && CurrentSong < _player.Count)
+        // Falls back to the bundled streaming-assets track when no tracks are listed, or
+        // CurrentSong is out of range or not downloaded yet.
+        if (_player.Count > 0 && CurrentSong < _player.Count && _player[CurrentSong].isTrackLoaded)
         {
             StartCoroutine(_loadLocal(CurrentSong, true));
         }
         else
         {
             _countSong = 1;
-            CurrentSong = 0;
             SoundTrackInfo info = new SoundTrackInfo();
             info.Filename = "3-compressed.mp3";
             info.id = 3;
@@ -79,15 +78,17 @@ public class MusicPlayer : MonoBehaviour
             info.isTrackLoaded = true;
 
             AddTrackToPlayer(info);
+            // The list is sorted by id, so the fallback need not be first.
+            CurrentSong = _player.IndexOf(info);
             StartCoroutine(_loadLocal(CurrentSong, true));
         }
     }
 	
 	void Update () {
         
-	    // Advances only after Play has run once, while the app is not paused, and never when muted
-	    // or looping.
-	    if(Source.clip != null && !pausedState && !Source.isPlaying && initialize && !Source.mute && !Source.loop)
+	    // Advances only after Play has run once, while the app is not paused and no next clip is
+	    // loading, and never when muted or looping.
+	    if(Source.clip != null && !pausedState && !Source.isPlaying && initialize && !needChangeSong && !Source.mute && !Source.loop)
         {
             Next();
         }
@@ -242,12 +243,14 @@ public class MusicPlayer : MonoBehaviour
     {
         if (_player[index] != null)
         {
+            needChangeSong = true;
             WWW www = new WWW(_player[index].LocalStoragePath);
 
             while(!www.isDone)
             {
                 yield return www;
             }
+            needChangeSong = false;
 
             // Destroys the previous clip before loading the next, so only one clip is held at a
             // time.

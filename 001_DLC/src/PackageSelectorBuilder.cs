@@ -203,6 +203,7 @@ public class PackageSelectorBuilder : MonoBehaviour
             // Filler tiles shown while the catalogue holds at most one set; CreateSet later fills
             // them in order with real sets as they arrive.
             fakePackages = new GameObject[23];
+            currentFakePackagePosition = 0;
             for (int i = 0; i < fakePackages.Length; i ++)
             {
                 fakePackages[i] = NGUITools.AddChild(lastSectionContainer.gameObject, packagePrefab);
@@ -410,9 +411,8 @@ public class PackageSelectorBuilder : MonoBehaviour
 
     public void CreateSet (DLC.ContentLoaderEvent loaderEvent) {
         DLC.PictureSet @set = DLC.Content.GetPictureSet (loaderEvent.Alias);
-        // The set is used here before the null check further down, so a missing alias reaches this
-        // line first.
-        if (!@set.ShouldBeDisplayed) {
+        // An alias missing from the catalogue adds nothing.
+        if (@set == null || !@set.ShouldBeDisplayed) {
             return;
         }
 
@@ -596,9 +596,9 @@ public class PackageSelectorBuilder : MonoBehaviour
         ShowcasePageBehaviour newPageBehaviour = newPage.GetComponent<ShowcasePageBehaviour>();
         GameObject newPageScroller = GameObject.Find(newPage.name + "/Page Scroller/Page Scroller Content");
 
-        // The listener is set up only while the own-photo set is empty; the picture was added
-        // before this call, so this branch does not run from addImageToMyImagesPackage.
-        if(DLC.Content.MyImages.Size < 1) {
+        // The listener is set up with the first own photo, since a page built empty has none; the
+        // picture was added before this call.
+        if(DLC.Content.MyImages.Size == 1) {
             newPageBehaviour.SetListener(DLC.Content.MyImages.Size, uiManager.gameObject);
         }
 

@@ -129,6 +129,15 @@ public class MenuServicesTests
             if (MusicPlayer.Source.isPlaying) played.Add(MusicPlayer.Source.clip.name);
             return played.Contains("track1") && played.Contains("track2");
         }, 5), "both tracks played: " + string.Join(",", played));
+        AudioClip last = null;
+        bool lastPlaying = false, cut = false;
+        Game.RunUntil(() =>
+        {
+            cut |= lastPlaying && MusicPlayer.Source.clip != last;
+            (last, lastPlaying) = (MusicPlayer.Source.clip, MusicPlayer.Source.isPlaying);
+            return false;
+        }, 1);
+        Assert.False(cut, "a track ends before the next one starts");
 
         Game.Click(UI + "UI controlls/Music Button");
         Assert.Equal(1f, Alpha(UI + "Music Panel"));
@@ -144,6 +153,18 @@ public class MenuServicesTests
         Assert.True(MusicPlayer.Source.mute && SettingsManager.GetBoolean(SettingsManager.isMusicMuted));
         Assert.Equal(0f, Alpha(UI + "Music Panel")); // muting closes the panel
         Assert.True(Game.Find(UI + "Music Panel/Muted").activeSelf);
+    }
+
+    [Fact]
+    public void WhileTheListedTrackIsNotDownloadedTheBundledOnePlays()
+    {
+        Start(() =>
+        {
+            DLC.ContentLoader.Load();
+            DLC.Content.Tracks["1"] = new DLC.Soundtrack { TrackId = "1", FileName = "track1.mp3", TrackUrl = "Sounds" };
+            DLC.ContentLoader.Save();
+        });
+        Assert.Equal("3-compressed", MusicPlayer.Source.clip.name);
     }
 
     [Theory]
@@ -188,6 +209,8 @@ public class MenuServicesTests
         Assert.True(com.gallery.myimagesgallery.MyImagesGallery.LastCameraMode);
         Assert.All(DLC.Content.MyImages.Pictures, p => Assert.True(File.Exists(p.TexturePath) && File.Exists(p.CoverPath)));
         Assert.Equal(2, Game.Find("Page_MyImages/Page Scroller/Page Scroller Content").transform.childCount);
+        UICamera.Drag(Game.Find("Page_MyImages/Page Scroller/Page Scroller Content/#1"), new Vector2(700, 0));
+        Assert.True(Game.RunUntil(() => GameState.GetIndex() == 0, 3), "the scroll picks the first photo");
 
         Game.Click(NewGame);
         Assert.True(Game.RunUntil(() => Puzzle.Instance != null && Puzzle.Instance.IsGamePlaying), "puzzle of the photo");
