@@ -293,7 +293,7 @@ public class UIManager : MonoBehaviour
 					}
 					if (set.CouldBePurchased && set.SuppressStatusPaid)
 					{
-						isDownloadButtonState = set.Status == PictureSetStatus.DOWNLOADING || set.Status == PictureSetStatus.NOT_UNPACKED;
+						isDownloadButtonState = set.Status == PictureSetStatus.NOT_DOWNLOADED || set.Status == PictureSetStatus.NOT_UNPACKED;
 						state = PreviewOptionsPanelBehaviour.PreviewOptionsPanelState.DOWNLOAD;
 					}
 					if (isImageOfTheDayOnETOP && set.CouldBeDownloaded)
@@ -617,7 +617,10 @@ public class UIManager : MonoBehaviour
 		else
 		{
 			LoadingScreen.Instance.HideLoadingScreenImmediately();
-			UIManager.Instance.CreateVungleFailedDialogBox();
+			if (UIManager.Instance != null)
+			{
+				UIManager.Instance.CreateVungleFailedDialogBox();
+			}
 		}
 
 	}

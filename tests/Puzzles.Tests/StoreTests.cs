@@ -63,6 +63,18 @@ public class StoreTests
     }
 
     [Fact]
+    public void AnUnpaidSetWithItsPaidStatusSuppressedOffersItsDownload()
+    {
+        Game.StartMenu();
+        var set = Content.GetPictureSet("oldtown");
+        set.SuppressStatusPaid = true; // as a catalogue entry can say
+        set.UpdateStatus();
+        Open("oldtown");
+        Assert.True(Game.Find(M + "/Preview Options/Download").activeInHierarchy);
+        Assert.True(Game.Find(M + "/Preview Options/Download").GetComponent<UIButton>().isEnabled);
+    }
+
+    [Fact]
     public void ACompletedPurchaseFromAnOfferMakesTheSetDownloadable()
     {
         Game.StartMenu();
