@@ -186,6 +186,7 @@ public class Draggable : UIDragDropItem
         base.OnDragDropStart();
 
         puzzlePiece.pickUpAt(getPointerPosition());
+        originalPosition = mTrans.position;
         puzzlePiece.moved = false;
         _picked = true;
     }
@@ -217,12 +218,10 @@ public class Draggable : UIDragDropItem
 
     private Vector3 getPointerPosition()
     {
-        // Z is kept from the previous value (initially 1), which sets the depth used by
-        // ScreenToWorldPoint.
+        // Z stays 1, the depth used by ScreenToWorldPoint.
         tempPointerPosition.x = Input.mousePosition.x;
         tempPointerPosition.y = Input.mousePosition.y;
-        tempPointerPosition = ServiceLocator.sharedInstance.mainCamera.ScreenToWorldPoint(tempPointerPosition);
-        return tempPointerPosition;
+        return ServiceLocator.sharedInstance.mainCamera.ScreenToWorldPoint(tempPointerPosition);
     }
 
     public void PuttedToScroller(bool isOnScroller) {

@@ -202,7 +202,7 @@ public class PiecesGroup
         {
             // When rotated, the victim's position relative to this piece must equal the solved
             // relative offset rotated by the negative of the current angle.
-            return victim.getCoordinates() - _piece.getCoordinates() == PuzzleGrid.RotateCoordinates(-_piece.pieceRotation.CurrentRotationInDegrees, PuzzleGrid.indexToCoordinates(victim.getID()- _piece.getID()));
+            return victim.getCoordinates() - _piece.getCoordinates() == PuzzleGrid.RotateCoordinates(-_piece.pieceRotation.CurrentRotationInDegrees, PuzzleGrid.indexToCoordinates(victim.getID()) - PuzzleGrid.indexToCoordinates(_piece.getID()));
         }
     }
 

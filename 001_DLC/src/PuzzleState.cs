@@ -94,12 +94,11 @@ public class PuzzleState
         if (File.Exists(path))
         {
             XmlSerializer serializer = new XmlSerializer(typeof(PuzzleState));
-            Stream stream = new FileStream(path, FileMode.Open);
+            using (Stream stream = new FileStream(path, FileMode.Open))
             using (XmlReader reader = XmlReader.Create(stream, CreateReaderSettings()))
             {
                 state = serializer.Deserialize(reader) as PuzzleState;
             }
-            stream.Close();
         }
         else
         {

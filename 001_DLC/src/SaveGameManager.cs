@@ -21,7 +21,7 @@ public static class SaveGameManager
         return Path.Combine(UnityEngine.Application.persistentDataPath, "Saves");
     }
 
-    private static string GetFullPath(string filename)
+    public static string GetFullPath(string filename)
     {
         // The file name gets the save_v2 extension, so LoadSavedGamesList finds it by pattern.
         return Path.Combine(GetStoragePath(), filename) + "." + extension;

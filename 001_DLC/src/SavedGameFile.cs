@@ -74,7 +74,7 @@ public class SavedGameFile
 
     private void setGameStateAsNew()
     {
-        if (!File.Exists(GetFilename()))
+        if (!File.Exists(SaveGameManager.GetFullPath(GetFilename())))
         {
             completed = false;
         }

@@ -68,8 +68,8 @@ public class TweenFlashingPuzzles : UITweener
 
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        // The tween factor is clamped to from..to, so with the defaults it stays within 0..1.
-        value = Mathf.Clamp(factor, from, to);
+        // The tween factor runs the value from 'from' to 'to'.
+        value = Mathf.Lerp(from, to, factor);
     }
 
     /// <summary>

@@ -22,8 +22,7 @@ public static class GameState
 
     /// <summary>
     /// Returns the grid as {counts[0], counts[1]}. Mode 2 on a normal screen gives 11 x 6 = 66
-    /// pieces. Any mode without a case keeps 20 x 12, including modes 5 to 8 when the smaller table
-    /// applies.
+    /// pieces. Any mode without a case keeps 20 x 12.
     /// </summary>
     public static int[] getPiecesCount()
     {
@@ -57,6 +56,22 @@ public static class GameState
                 case 4:
                     counts[0] = 13;
                     counts[1] = 8;
+                    break;
+                case 5:
+                    counts[0] = 15;
+                    counts[1] = 10;
+                    break;
+                case 6:
+                    counts[0] = 18;
+                    counts[1] = 11;
+                    break;
+                case 7:
+                    counts[0] = 20;
+                    counts[1] = 13;
+                    break;
+                case 8:
+                    counts[0] = 22;
+                    counts[1] = 15;
                     break;
             }
         }

@@ -205,6 +205,50 @@ public class PuzzleTests
     }
 
     [Fact]
+    public void ATurnedGroupTakesInATurnedNeighbourOfAnyOfItsPieces()
+    {
+        Play(rotation: true);
+        LeaveByHome();
+        string file = Path.Combine(Saves, "classics_0_0_rotation.save_v2");
+        var saved = PuzzleState.Load(file);
+        // Pieces 2 and 9 lie one above the other, 8 left of 9; turned a quarter, 9 sits right of 2 and 8 below 9.
+        foreach (var (id, x, y) in new[] { (2, 4, 3), (9, 5, 3), (8, 3, 2) })
+        {
+            saved.pieces[id].container = 0;
+            saved.pieces[id].position = new Vector2(x, y);
+            saved.pieces[id].rotation = 90;
+        }
+        saved.Save(file);
+        Play(rotation: true, button: "Continue", fromStart: false);
+        Assert.Same(Pieces[2].getGroup(), Pieces[9].getGroup());
+        Assert.NotSame(Pieces[2].getGroup(), Pieces[8].getGroup());
+
+        Drop(Pieces[2], new Vector2(2, 1)); // the pair, by its first piece, to where 9 has 8 below it
+        Assert.Equal(new Vector2(3, 1), Pieces[9].getCoordinates());
+        Assert.Same(Pieces[2].getGroup(), Pieces[8].getGroup());
+    }
+
+    [Fact]
+    public void OnASmallScreenEachModeTakesTheGridOfTheModeBelow()
+    {
+        int[][] Grids() => Enumerable.Range(0, 9).Select(mode => { GameState.Mode = mode; return GameState.getPiecesCount(); }).ToArray();
+        Game.Fresh();
+        var normal = Grids();
+        float dpi = Screen.dpi;
+        Screen.dpi = 400; // 1280 x 720: 3.7 inches
+        try
+        {
+            Game.Fresh();
+            var small = Grids();
+            Assert.All(Enumerable.Range(1, 8), mode => Assert.Equal(normal[mode - 1], small[mode]));
+        }
+        finally
+        {
+            Screen.dpi = dpi;
+        }
+    }
+
+    [Fact]
     public void ALoosePieceDroppedOnTheTrayGoesBackButAJoinedPairStaysOnTheField()
     {
         Play();
