@@ -206,9 +206,9 @@ public class WoobleGameObject : MonoBehaviour
         if (_cachedTransform.rotation.eulerAngles.z >= 300)
         {
             _ballDirection = 1;
-            // From 350 this gives -10 with direction 1, so each step moves z by -2 toward zero;
+            // From 350 this gives 10 with direction 1, so each step moves z by 2 toward 360;
             // from 10 it gives 10 with direction -1.
-            _ballRotationSpeed = _cachedTransform.rotation.eulerAngles.z - 360;
+            _ballRotationSpeed = 360 - _cachedTransform.rotation.eulerAngles.z;
         }
         else
         {

@@ -289,9 +289,11 @@ namespace DialogBox {
             _me = this;
         }
         void OnDestroy() {
-            // Removes any open dialog along with its host.
-            Destroy(go);
-            _me = null;
+            // Removes any open dialog along with its host, unless a newer host has taken over.
+            if (_me == this) {
+                Destroy(go);
+                _me = null;
+            }
         }
     }
 
