@@ -130,7 +130,7 @@ namespace DLC
 
             if (task.IsSuccesfull)
             {
-                String contentJSONString = task.Thread.text;
+                String contentJSONString = task.Www.text;
 
                 if (Content.Instance == null)
                 {

@@ -56,9 +56,9 @@ namespace DLC
             private static void parseStringSets(JSONNode contentStoreModel, Content newContentModel)
             {
 
-                var arrayBundles = contentStoreModel[KEY_STRING_SETS].AsArray;
+                var arrayStringSets = contentStoreModel[KEY_STRING_SETS].AsArray;
                 var processedKeys = new Dictionary<string, StringSets>();
-                foreach (JSONNode loadedSets in arrayBundles)
+                foreach (JSONNode loadedSets in arrayStringSets)
                 {
                     var tempItem = new StringSets(loadedSets);
                     processedKeys.Add(tempItem.SetId, tempItem);
@@ -82,9 +82,9 @@ namespace DLC
             private static void parseTracks(JSONNode contentStoreModel, Content newContentModel)
             {
 
-                var arrayBundles = contentStoreModel[KEY_TRACKS].AsArray;
+                var arrayTracks = contentStoreModel[KEY_TRACKS].AsArray;
                 var processedKeys = new Dictionary<string, Soundtrack>();
-                foreach (JSONNode loadedTrack in arrayBundles)
+                foreach (JSONNode loadedTrack in arrayTracks)
                 {
                     var tempItem = new Soundtrack(loadedTrack);
                     processedKeys.Add(tempItem.TrackId, tempItem);
@@ -106,9 +106,9 @@ namespace DLC
             private static void parseNetworks(JSONNode contentStoreModel, Content newContentModel)
             {
 
-                var arrayBundles = contentStoreModel[KEY_NETWORKS].AsArray;
+                var arrayNetworks = contentStoreModel[KEY_NETWORKS].AsArray;
                 var processedKeys = new Dictionary<string, NetworkInfo>();
-                foreach (JSONNode network in arrayBundles)
+                foreach (JSONNode network in arrayNetworks)
                 {
                     var tempItem = new NetworkInfo(network);
                     processedKeys.Add(tempItem.NetworkName, tempItem);
@@ -131,9 +131,9 @@ namespace DLC
             private static void parsePictureSets(JSONNode contentStoreModel, Content newContentModel)
             {
 
-                var arrayBundles = contentStoreModel[KEY_PICTURE_SETS].AsArray;
+                var arrayPictureSets = contentStoreModel[KEY_PICTURE_SETS].AsArray;
                 var processedKeys = new Dictionary<string, PictureSet>();
-                foreach (JSONNode loadedPictureSet in arrayBundles)
+                foreach (JSONNode loadedPictureSet in arrayPictureSets)
                 {
                     var tempItem = new PictureSet(loadedPictureSet);
                     processedKeys.Add(tempItem.Alias, tempItem);
@@ -205,9 +205,9 @@ namespace DLC
 
                 var arrayBundles = contentStoreModel[KEY_BUNDLES].AsArray;
                 var processedKeys = new Dictionary<string, StoreBundle>();
-                foreach (JSONNode loadedSection in arrayBundles)
+                foreach (JSONNode loadedBundle in arrayBundles)
                 {
-                    var tempItem = new StoreBundle(loadedSection);
+                    var tempItem = new StoreBundle(loadedBundle);
                     processedKeys.Add(tempItem.BundleID, tempItem);
                     newContentModel.AddBundleToInstance(tempItem);
                 }
@@ -265,11 +265,11 @@ namespace DLC
             {
                 var array = contentStoreModel[KEY_TRADING_ITEMS].AsArray;
                 var processedKeys = new Dictionary<string, TradingItem>();
-                foreach (JSONNode loadedSection in array)
+                foreach (JSONNode loadedTradingItem in array)
                 {
-                    var tempItem = new TradingItem(loadedSection);
+                    var tempItem = new TradingItem(loadedTradingItem);
                     processedKeys.Add(tempItem.ItemID, tempItem);
-                    newContentModel.AddTradingItemToInstance(new TradingItem(loadedSection));
+                    newContentModel.AddTradingItemToInstance(new TradingItem(loadedTradingItem));
                 }
 
                 var persistensKeys = newContentModel.TradingItems.ToList();

@@ -48,7 +48,7 @@ namespace DLC
 			get{ return _parameters;}
 		}
 
-		public WWW Thread
+		public WWW Www
 		{
 			get{ return _www;}
 		}
@@ -95,7 +95,7 @@ namespace DLC
 		{
 			if ( taskFinishedSucsess != null )
 			{
-				if (IsSuccesfull || _currentAttempt > 5)
+				if (IsSuccesfull || _currentAttempt > Downloader.MonoDownloader.MAX_ATTEMPTS_TO_LOAD)
 				{
 					taskFinishedSucsess( this );
 				}

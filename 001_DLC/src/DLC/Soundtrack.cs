@@ -17,7 +17,7 @@ namespace DLC
 			TrackId = (string)node["track_id"];
 			TrackUrl = (string)node["url_location"];
 			// A missing or non-numeric "filelength" reads as 0 through AsInt.
-			TrackLength = (int)node["filelength"].AsInt;
+			TrackLength = node["filelength"].AsInt;
 		}
 
 		/// <summary>

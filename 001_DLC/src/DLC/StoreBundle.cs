@@ -50,14 +50,14 @@ namespace DLC
 		{
 			get 
 			{ 
-				List<TradingItem> tetrodes = new List<TradingItem>();
+				List<TradingItem> tradingItems = new List<TradingItem>();
 
 				foreach (string itemID in ItemsID)
 				{
-					tetrodes.Add(Content.GetTradingItemByItemID(itemID));
+					tradingItems.Add(Content.GetTradingItemByItemID(itemID));
 				}
 
-				return tetrodes;
+				return tradingItems;
 			}
 		}
 

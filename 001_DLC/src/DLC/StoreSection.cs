@@ -93,9 +93,9 @@ namespace DLC
 
 				if (ContentType == StoreSectionContentType.SET)
 				{
-					foreach (string pictureID in ContentIDs)
+					foreach (string pictureSetID in ContentIDs)
 					{
-						pictureSets.Add(Content.GetPictureSet(pictureID));
+						pictureSets.Add(Content.GetPictureSet(pictureSetID));
 					}
 				}
 

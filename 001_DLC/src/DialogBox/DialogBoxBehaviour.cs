@@ -155,7 +155,7 @@ namespace DialogBox {
             dialogBoxType = mutation;
             if (dialogBox != null)
             {
-                MutantStorage = ((Component)dialogBox).gameObject;
+                MutantStorage = dialogBox.gameObject;
             }
             return dialogBox;
         }
@@ -175,7 +175,7 @@ namespace DialogBox {
             dialogBoxType = mutation;
             // This overload handles only PURCHASE; any other type leaves dialogBox null and this
             // line throws.
-            MutantStorage = ((Component)dialogBox).gameObject;
+            MutantStorage = dialogBox.gameObject;
             return dialogBox;
         }
 

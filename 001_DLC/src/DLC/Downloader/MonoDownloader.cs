@@ -49,7 +49,7 @@ namespace DLC.Downloader
                 float progress = 0f;
                 foreach (DownloaderTask task in _active.Values)
                 {
-                    progress += task.Thread.progress;
+                    progress += task.Www.progress;
                 }
 
                 if (TotalTasks > 0)
