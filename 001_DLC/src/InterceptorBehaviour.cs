@@ -50,8 +50,8 @@ public class InterceptorBehaviour: MonoBehaviour
             // Names are numbered in list order, e.g. "0 Intercept", "1 Intercept".
             go.name = i + " Intercept";
             i++;
-            InterceptorBannerBehaviour into = go.GetComponent<InterceptorBannerBehaviour>();
-            into.SetBannerProperties(banner);
+            InterceptorBannerBehaviour interceptorBanner = go.GetComponent<InterceptorBannerBehaviour>();
+            interceptorBanner.SetBannerProperties(banner);
         }
 
         _catcher.InterceptorParentWidget = InterceptorParentWidget;
@@ -72,8 +72,8 @@ public class InterceptorBehaviour: MonoBehaviour
             GameObject go = NGUITools.AddChild(_bannerContainer.gameObject, offerPrefab);
             go.name = i + " Intercept";
             i++;
-            OfferBehaviour into = go.GetComponent<OfferBehaviour>();
-            into.SetOfferProperties(offer);
+            OfferBehaviour offerBehaviour = go.GetComponent<OfferBehaviour>();
+            offerBehaviour.SetOfferProperties(offer);
         }
 
         _catcher.InterceptorParentWidget = InterceptorParentWidget;

@@ -63,14 +63,14 @@ public class MyImagesGallery : MonoBehaviour
 
       // The Java side gets the PackageSelectorBuilder object name, the target image path and the
       // cover path.
-      AndroidJavaObject packageSelectorBuilderObject = new AndroidJavaObject("com.gallery.myimagesgallery.MyImagesGallery", new object[]
+      AndroidJavaObject galleryPicker = new AndroidJavaObject("com.gallery.myimagesgallery.MyImagesGallery", new object[]
       {
             PackageSelectorBuilder.instance.gameObject.name,
             Path.Combine(GALLERY_FOLDER, imageName),
             Path.Combine(COVERS_FOLDER, imageName)
       });
 
-      packageSelectorBuilderObject.Call("startActivity", new object[]
+      galleryPicker.Call("startActivity", new object[]
       {
             getCurrentActivity(),
             isCameraModeChosen

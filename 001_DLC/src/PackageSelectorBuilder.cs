@@ -347,11 +347,11 @@ public class PackageSelectorBuilder : MonoBehaviour
         try
         {
             UILabel[] allText = this.gameObject.GetComponentsInChildren<UILabel>();
-            foreach (UILabel IndexOfBanner in allText)
+            foreach (UILabel label in allText)
             {
-                if (IndexOfBanner.gameObject.name.Equals("Banner Text"))
+                if (label.gameObject.name.Equals("Banner Text"))
                 {
-                    IndexOfBanner.enabled = !needDisable;
+                    label.enabled = !needDisable;
                 }
             }
         }
@@ -410,19 +410,19 @@ public class PackageSelectorBuilder : MonoBehaviour
     }
 
     public void CreateSet (DLC.ContentLoaderEvent loaderEvent) {
-        DLC.PictureSet @set = DLC.Content.GetPictureSet (loaderEvent.Alias);
+        DLC.PictureSet set = DLC.Content.GetPictureSet (loaderEvent.Alias);
         // An alias missing from the catalogue adds nothing.
-        if (@set == null || !@set.ShouldBeDisplayed) {
+        if (set == null || !set.ShouldBeDisplayed) {
             return;
         }
 
         // While placeholders exist, new sets replace them one by one; once every placeholder is
         // used, AddSetToRow creates new tiles.
         if (!(fakePackages is null)) {
-            AddSetToRow(_setsCreated++, @set, packagesContainerRegular, true);
+            AddSetToRow(_setsCreated++, set, packagesContainerRegular, true);
         }
-        else if (@set != null) {
-            AddSetToRow(_setsCreated++, @set, packagesContainerRegular);
+        else if (set != null) {
+            AddSetToRow(_setsCreated++, set, packagesContainerRegular);
         }
     }
     
@@ -444,7 +444,7 @@ public class PackageSelectorBuilder : MonoBehaviour
         var packageDef = package.GetComponent<PackageBehavior>();
         if (id == MyImagesPackageId)
         {
-            packageDef.GetComponent<PackageBehavior>().isPackageMyimages = true;
+            packageDef.isPackageMyimages = true;
         }
         // Refreshes the set status so the tile shows the current download and purchase state.
         set.UpdateStatus();

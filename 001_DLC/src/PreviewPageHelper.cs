@@ -38,7 +38,7 @@ public class PreviewPageHelper :IDisposable
             ShowcasePage = GameObject.Find("Page_" + set.Alias);
             // Every child of the scroller content gets a click button, and each click jumps the
             // showcase to that image.
-            PreviewPageParent = previewPage.transform.Find("Preview Scroller/Preview Scroller Content").transform;
+            PreviewPageParent = previewPage.transform.Find("Preview Scroller/Preview Scroller Content");
 
             foreach(Transform PreviewImage in PreviewPageParent)
             {
@@ -159,7 +159,7 @@ public class PreviewPageHelper :IDisposable
     {
         if (previewPage != null && ShowcasePage != null)
         {
-            previewPage.gameObject.GetComponent<PreviewPageBehaviour>().destroyPreviewPage();           
+            previewPage.GetComponent<PreviewPageBehaviour>().destroyPreviewPage();           
             
         }
     }

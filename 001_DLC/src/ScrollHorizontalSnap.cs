@@ -14,7 +14,7 @@ public class ScrollHorizontalSnap : MonoBehaviour
     public int CurrentScreen = 1;
     public int StartingScreen = 1;
 
-    private bool _lerp = false;
+    private bool _wasScrolling = false;
     private UIScrollView scrollView;
     private bool _reported;
     private TexturesManager texturesManager;
@@ -70,14 +70,14 @@ public class ScrollHorizontalSnap : MonoBehaviour
             // zero momentum and no drag, so once per scroll rather than every frame.
             if (scrollView.currentMomentum.magnitude > 0 && scrollView.isDragging)
             {
-                _lerp = true;
+                _wasScrolling = true;
             }
 
-            if (_lerp)
+            if (_wasScrolling)
             {
                 if (scrollView.currentMomentum.magnitude == 0 && !scrollView.isDragging)
                 {
-                    _lerp = false;
+                    _wasScrolling = false;
                     // Any exception in this check is swallowed, so a destroyed scroll view or
                     // picture stops no frame.
                     UpdateScrollerTextures(CurrentScreen);

@@ -351,9 +351,9 @@ public class UIManager : MonoBehaviour
 		if (tempPicture != null && activePage.code == tempPicture.PictureSetAlias)
 		{
 			PictureSet tempPictureSet = Content.GetPictureSet(Content.LastUsed.PictureSetAlias);
-			int needCounter = tempPictureSet.GetPictureIndexInAvailables(tempPicture.IndexInPictureSet);
-			this.gameObject.GetComponentInChildren<ScrollHorizontalSnap>().JumpToScreen(needCounter + 1, false);
-			GameState.SetIndex(needCounter);
+			int availableIndex = tempPictureSet.GetPictureIndexInAvailables(tempPicture.IndexInPictureSet);
+			this.gameObject.GetComponentInChildren<ScrollHorizontalSnap>().JumpToScreen(availableIndex + 1, false);
+			GameState.SetIndex(availableIndex);
 		}
 		else
 		{
@@ -747,7 +747,6 @@ public class UIManager : MonoBehaviour
 
 	private IEnumerator PageReopen(string code, bool needRebuild)
 	{
-		var localCode = code;
 		// Polls every fixed step until the hide animation has finished and packages are visible.
 		while (!PackageCanBeChanged)
 		{
@@ -765,7 +764,7 @@ public class UIManager : MonoBehaviour
 				screen = activePage.gameObject.transform.GetChild(0).GetComponent<ScrollHorizontalSnap>().CurrentScreen;
 				DestroyActivePage();
 			}
-			PackageWasClicked(localCode, false, needRebuild, screen);
+			PackageWasClicked(code, false, needRebuild, screen);
 			needMoveToEnd = true;
 		}
 		catch (System.Exception)
@@ -949,7 +948,6 @@ public class UIManager : MonoBehaviour
 		}
 		grid.cellWidth = childSize.x + needElementSpace.x;
 		grid.cellHeight = childSize.y + needElementSpace.y;
-		int correctFieldSize = fieldSize;
 
 		grid.maxPerLine = maxPerLineCount;
 		grid.animateSmoothly = false;
