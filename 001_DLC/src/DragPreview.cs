@@ -91,7 +91,6 @@ public class DragPreview : MonoBehaviour
 
 	private void _dragTo(Vector3 pointMouse) 
 	{
-		Vector3 newPoint = pointMouse + Offset;
-        WindowDrag.position = newPoint;
+        WindowDrag.position = pointMouse + Offset;
 	}
 }

@@ -110,7 +110,7 @@ public class GameButtonsBehavior : MonoBehaviour
         StartedButonsState();
     break;
     case PictureStatusState.COMPLETED:
-        RestartedButtonsState();
+        CompletedButtonsState();
     break;
     default:
         break;
@@ -156,7 +156,7 @@ public class GameButtonsBehavior : MonoBehaviour
         RestartButton.SetActive(false);
     }
 
-    private void RestartedButtonsState()
+    private void CompletedButtonsState()
     {
         NewGameButton.SetActive(false);
         RotationSlider.gameObject.SetActive(true);

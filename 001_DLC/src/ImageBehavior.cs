@@ -158,8 +158,7 @@ public class ImageBehavior : MonoBehaviour
             var lastUsedPicture = Content.GetPictureSet(Content.LastUsed.PictureSetAlias);
             // One is added to the index among available pictures, so ImageId is compared on that
             // shifted scale.
-            var id = lastUsedPicture.GetPictureIndexInAvailables(lastUsed.IndexInPictureSet) + 1;
-            return id;
+            return lastUsedPicture.GetPictureIndexInAvailables(lastUsed.IndexInPictureSet) + 1;
         }
 
         // Packs other than the last played one load images 1 to 3, the window around index 1.

@@ -571,9 +571,7 @@ public class PuzzlePiece : PuzzleElement
     // Кастомная кривая для TweenAlpha
     private void CurveTweenAlpa()
     {
-        int CountKey = 3;
-
-        Keyframe[] keyFrames = new Keyframe[CountKey];
+        Keyframe[] keyFrames = new Keyframe[3];
 
         // The piece stays invisible for 0.35 of the 0.4 s duration, then fades in over the last
         // 0.05.

@@ -37,7 +37,7 @@ public class PuzzlePieceState
         _piece = piece;
     }
 
-    public void Estate()
+    public void Restore()
     {
         // The piece is hidden before it moves, so it does not flash at its old spot.
         _piece.ChangeAplha(0);

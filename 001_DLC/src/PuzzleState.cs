@@ -60,7 +60,7 @@ public class PuzzleState
             pieces[id].AttachPiece(piece);
             // Restoring applies the saved container, position and rotation to the newly built
             // piece.
-            pieces[id].Estate();
+            pieces[id].Restore();
         }
     }
 

@@ -38,7 +38,7 @@ public class RectTransformChanger :MonoBehaviour
         yield return new WaitForSeconds(0.21f);
     }
 
-    public static void СhangePosition()
+    public static void ChangePosition()
     {
         if (_instance != null)
         {

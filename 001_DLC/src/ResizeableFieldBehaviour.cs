@@ -5,11 +5,11 @@ using Random = UnityEngine.Random;
 public class ResizeableFieldBehaviour : MonoBehaviour
 {
     private UIWidget _widjet;
-    private TweenAlpha _twinApha;
+    private TweenAlpha _tweenAlpha;
 void Awake()
 {
     _widjet = gameObject.GetComponent<UIWidget>();
-    _twinApha = GetComponent<TweenAlpha>();
+    _tweenAlpha = GetComponent<TweenAlpha>();
 }
 
     /// <summary>
@@ -43,7 +43,7 @@ void Awake()
         _widjet.ResetAnchors();
         _widjet.UpdateAnchors();
 
-        _twinApha.tweenFactor = 0.0f;
-        _twinApha.Play();
+        _tweenAlpha.tweenFactor = 0.0f;
+        _tweenAlpha.Play();
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 [RequireComponent(typeof(UIButton))]
 public class TouchPictureGridBehavior : MonoBehaviour {
-    UIButton _pointTouch;
+    UIButton _button;
     RectTransform _rectButton;
 
     void Start () {
@@ -14,11 +14,11 @@ public class TouchPictureGridBehavior : MonoBehaviour {
 
     void _settingButton()
     {
-         _pointTouch = GetComponent<UIButton>();
+         _button = GetComponent<UIButton>();
         // The button tints the preview image rather than its own object, so PreviewImageBehaviour
         // must be on the same object.
-        _pointTouch.tweenTarget = GetComponent<PreviewImageBehaviour>().image.cachedGameObject;     
-        _pointTouch.onClick.Add(new EventDelegate(ClickPicture));
+        _button.tweenTarget = GetComponent<PreviewImageBehaviour>().image.cachedGameObject;     
+        _button.onClick.Add(new EventDelegate(ClickPicture));
     }
 
     public void ClickPicture()
@@ -33,7 +33,7 @@ public class TouchPictureGridBehavior : MonoBehaviour {
 
     void OnDestroy()
     {
-        _pointTouch.onClick.Clear();
+        _button.onClick.Clear();
     }
 
 }

@@ -29,8 +29,7 @@ public class TweenFlashingPuzzles : UITweener
     void Cache()
     {
         _sprite = GetComponent<UISprite>();
-        UIAtlas _atlas = _sprite.atlas;
-        _material = _atlas.spriteMaterial;
+        _material = _sprite.atlas.spriteMaterial;
         _sprite.mOnRender += OnRender;
         mCached = true;
     }
