@@ -20,7 +20,7 @@ public class EquipItems : MonoBehaviour
 			InvEquipment inv = GetComponent<InvEquipment>();
 			if (inv == null) inv = gameObject.AddComponent<InvEquipment>();
 
-			int maxQuality = 12;
+			int maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{

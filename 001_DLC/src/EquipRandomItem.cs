@@ -18,7 +18,7 @@ public class EquipRandomItem : MonoBehaviour
 		if (list.Count == 0) return;
 
 		// Integer Random.Range(0, 12) gives a quality of 0 to 11.
-		int maxQuality = 12;
+		int maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 		// Select the random item
 		int index = Random.Range(0, list.Count);

@@ -32,7 +32,7 @@ public class InvAttachmentPoint : MonoBehaviour
 			if (mPrefab != null)
 			{
 				Transform t = transform;
-				mChild = Instantiate(mPrefab, t.position, t.rotation) as GameObject;
+				mChild = Instantiate(mPrefab, t.position, t.rotation);
 				Transform myTrans = mChild.transform;
 				// After parenting, local position, rotation and scale are reset so the child sits
 				// exactly on this point at unit scale.

@@ -156,9 +156,9 @@ public class WoobleGameObject : MonoBehaviour
 
     private bool IsBallGoneBeyond()
     {
-        if (((_ballDirection == 1) && (newRotation.z >= tempRestrictions.x)) || ((_ballDirection == -1) && (newRotation.z <= tempRestrictions.y)))
+        if (((_ballDirection == RIGHT) && (newRotation.z >= tempRestrictions.x)) || ((_ballDirection == LEFT) && (newRotation.z <= tempRestrictions.y)))
         {
-            if (_ballDirection == 1)
+            if (_ballDirection == RIGHT)
             {
                 // Clamps the angle one degree inside the bound so that the next step, in the
                 // reversed direction, starts inside the range.
@@ -205,14 +205,14 @@ public class WoobleGameObject : MonoBehaviour
 
         if (_cachedTransform.rotation.eulerAngles.z >= 300)
         {
-            _ballDirection = 1;
+            _ballDirection = RIGHT;
             // From 350 this gives 10 with direction 1, so each step moves z by 2 toward 360;
             // from 10 it gives 10 with direction -1.
             _ballRotationSpeed = 360 - _cachedTransform.rotation.eulerAngles.z;
         }
         else
         {
-            _ballDirection = -1;
+            _ballDirection = LEFT;
             _ballRotationSpeed = _cachedTransform.rotation.eulerAngles.z;
         }
 
@@ -266,13 +266,13 @@ public class WoobleGameObject : MonoBehaviour
     /// </summary>
     private void SwitchBallDirection()
     {
-        if (_ballDirection == 1)
+        if (_ballDirection == RIGHT)
         {
-            _ballDirection = -1;
+            _ballDirection = LEFT;
         }
         else
         {
-            _ballDirection = 1;
+            _ballDirection = RIGHT;
         }
     }
     #endregion

@@ -12,16 +12,16 @@ namespace GoogleMobileAds.iOS
         /// </summary>
         public static IntPtr BuildAdRequest(AdRequest request)
         {
-            IntPtr manager = Externs.GADUCreateRequest();
+            IntPtr requestPtr = Externs.GADUCreateRequest();
 
             foreach (string keyword in request.Keywords)
             {
-                Externs.GADUAddKeyword(manager, keyword);
+                Externs.GADUAddKeyword(requestPtr, keyword);
             }
 
             foreach (string testDevice in request.TestDevices)
             {
-                Externs.GADUAddTestDevice(manager, testDevice);
+                Externs.GADUAddTestDevice(requestPtr, testDevice);
             }
 
             // Birthday, Gender and the child-directed tag are nullable, so each is sent only when
@@ -32,30 +32,30 @@ namespace GoogleMobileAds.iOS
                 // dropped.
                 DateTime birthday = (DateTime)request.Birthday;
                 Externs.GADUSetBirthday(
-                        manager, birthday.Year, birthday.Month, birthday.Day);
+                        requestPtr, birthday.Year, birthday.Month, birthday.Day);
             }
 
             if (request.Gender != null)
             {
                 Externs.GADUSetGender(
-                        manager, (int)request.Gender);
+                        requestPtr, (int)request.Gender);
             }
             
             if (request.TagForChildDirectedTreatment != null)
             {
                 Externs.GADUTagForChildDirectedTreatment(
-                        manager, (bool) request.TagForChildDirectedTreatment);
+                        requestPtr, (bool) request.TagForChildDirectedTreatment);
             }
             
 
             foreach (KeyValuePair<string, string> entry in request.Extras)
             {
-                Externs.GADUSetExtra(manager, entry.Key, entry.Value);
+                Externs.GADUSetExtra(requestPtr, entry.Key, entry.Value);
             }
             
-         Externs.GADUSetRequestAgent(manager, "unity-3.0.2");
+         Externs.GADUSetRequestAgent(requestPtr, "unity-3.0.2");
 
-         return manager;
+         return requestPtr;
         }
     }
 }
