@@ -8,18 +8,18 @@ public static class MMSSender
 		// error.
 		if (isGsmModuleExists())
 		{
-			using (AndroidJavaClass unity3D = new AndroidJavaClass("com.mms.mmssender.MMSSender"))
+			using (AndroidJavaClass mmsSender = new AndroidJavaClass("com.mms.mmssender.MMSSender"))
 			{
-				unity3D.CallStatic ("sendMMS", AndroidActivity.getCurrentActivity(),message, pathToImage);
+				mmsSender.CallStatic ("sendMMS", AndroidActivity.getCurrentActivity(),message, pathToImage);
 			}
 		}
 	}
 	
 	public static bool isGsmModuleExists()
 	{
-		using (AndroidJavaClass unity3D = new AndroidJavaClass("com.mms.mmssender.GsmChecker"))
+		using (AndroidJavaClass gsmChecker = new AndroidJavaClass("com.mms.mmssender.GsmChecker"))
 		{
-			return unity3D.CallStatic<bool>("isGsmModuleExists", AndroidActivity.getCurrentActivity());
+			return gsmChecker.CallStatic<bool>("isGsmModuleExists", AndroidActivity.getCurrentActivity());
 		}
 	}
 }

@@ -40,9 +40,7 @@ public static class ScreenSizeHelper
         float width = Screen.currentResolution.width / Screen.dpi;
         float height = Screen.currentResolution.height / Screen.dpi;
         // Diagonal in inches: 1080x1920 at 400 dpi gives 2.7 by 4.8, about 5.51.
-        float ScreenSize = (float)Math.Sqrt(Math.Pow(width, 2) + Math.Pow(height, 2));
-
-        return ScreenSize;
+        return (float)Math.Sqrt(Math.Pow(width, 2) + Math.Pow(height, 2));
     }
 
 }
